@@ -1,0 +1,9 @@
+/// <summary>
+/// Hostile creature with only the base behaviour.
+/// </summary>
+public class SwampThing : WELDAZO.Terraria.Entities.HostileEntity
+{
+ public SwampThing()
+ {
+ }
+}

@@ -1,0 +1,12 @@
+namespace WELDAZO.Terraria.Entities
+{
+ /// <summary>
+ /// Hostile flyer with only the base behaviour.
+ /// </summary>
+ public class Bat : HostileFlyingEntity
+ {
+  public Bat()
+  {
+  }
+ }
+}
