@@ -1,12 +1,8 @@
-using Terraria.Partica;
 using WELDAZO.Terraria.Attributes;
 using WELDAZO.Terraria.Client;
-using Terraria.Client;
-using Terraria.Client.GUI;
 using Terraria.Entities;
 using Terraria.Enums;
 using WELDAZO.Terraria.Helpers;
-using Terraria.Helpers;
 using WELDAZO.Terraria.Particles;
 using WELDAZO.Terraria.ServiceLocator;
 using System;
@@ -304,7 +300,7 @@ namespace Terraria.Entities
    }
 
    PlayHurtSound(soundVal);
-   new Task(HitCor);
+   new Task(HitCor());
   }
 
   protected virtual void PlayHurtSound(float soundVal)

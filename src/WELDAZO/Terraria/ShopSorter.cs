@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Terraria.Enums;
+using WELDAZO.Terraria.Helpers;
 using WELDAZO.Terraria.Items;
 
 namespace WELDAZO.Terraria

@@ -1,6 +1,5 @@
 using System;
 using GameAnalyticsSDK;
-using WELDAZO.Terraria.Analytics;
 using UnityEngine;
 
 /// <summary>

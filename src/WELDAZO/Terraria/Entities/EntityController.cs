@@ -1,10 +1,5 @@
 using Terraria;
 using Terraria.Entities;
-using Terraria.Entities.Movement;
-using Terraria.Environment;
-using Terraria.Helpers;
-using DayNight;
-using Terraria.Particles;
 using WELDAZO.Terraria.UI;
 using System;
 using System.Collections;

@@ -3,7 +3,6 @@ using WELDAZO.Terraria.Entities.Actions;
 using WELDAZO.Terraria.Entities.Strategies;
 using Terraria.Enums;
 using UnityEngine;
-using ItemId = WELDAZO.Terraria.Enums.ItemId;
 
 namespace WELDAZO.Terraria.Entities
 {

@@ -1,8 +1,6 @@
 using Terraria;
-using Terraria.ChunkLoading;
 using Terraria.Enums;
 using Terraria.ThreadPool;
-using Terraria.Tiles;
 using WELDAZO.Terraria.ServiceLocator;
 using WELDAZO.Terraria.Tiles;
 using WELDAZO.Terraria.WorldDatas;
@@ -56,8 +54,8 @@ namespace WELDAZO.Terraria.Liquids
         {
             // Scales a 0..128 depth to 0..10000; 64 becomes 64 * 10000 / 128 = 5000 with integer
             // division.
-            if (tileData.ContainsWater()) return new LiquidCell(x, y, tileData.Depth * 10000 / 128);
-            if (tileData.ContainsLava()) return new LiquidCell(x, y, 0, tileData.Depth * 10000 / 128);
+            if (tileData.ContainsWater()) return new LiquidCell(x, y, tileData.Depth * 10000 / 128, 0, false, false);
+            if (tileData.ContainsLava()) return new LiquidCell(x, y, 0, tileData.Depth * 10000 / 128, false, false);
             // Solid tiles become ground cells that hold no liquid. Only obsidian ore also carries
             // the obsidian flag.
             return tileData.TileSettings(ChunkletLayer.Main).IsCollider
@@ -118,7 +116,7 @@ namespace WELDAZO.Terraria.Liquids
                                 _mainInstance.BuildManager.Destroy(null, true, tileDataPosition.WorldPos, true, true,
                                     ChunkletLayer.Main);
                             },
-                            ThreadPool.Priority.MainThread);
+                            Priority.MainThread);
                         currentTile = tileDataPosition.Chunk.GetTile(tileDataPosition.InChunkPos);
                     }
 
@@ -129,7 +127,7 @@ namespace WELDAZO.Terraria.Liquids
                                 _mainInstance.BuildManager.Destroy(null, true, tileDataPosition.WorldPos, true, true,
                                     ChunkletLayer.Main);
                             },
-                            ThreadPool.Priority.MainThread);
+                            Priority.MainThread);
                         currentTile = tileDataPosition.Chunk.GetTile(tileDataPosition.InChunkPos);
                     }
 

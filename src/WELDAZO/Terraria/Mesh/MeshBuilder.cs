@@ -1,21 +1,20 @@
 using EnumHelper = WELDAZO.Terraria.Helpers.EnumHelper;
 using Helper = WELDAZO.Terraria.Helpers.Helper;
+using WELDAZO.Terraria.Helpers;
 using Terraria.Enums;
 using WELDAZO.Terraria.Light;
 using WELDAZO.Terraria.Tiles;
 using WELDAZO.Terraria.ThreadTask;
 using WELDAZO.Terraria.WorldDatas;
 using WELDAZO.Terraria.Liquid;
-using Terraria.Tiles;
-using ServiceLocator = WELDAZO.Terraria.ServiceLocator.Main;
 using Terraria.ThreadPool;
-using WELDAZO.Utilities.ThreadPool;
 using Utilities;
-using Utilities.ThreadPool;
 using System.Collections.Generic;
 
 namespace WELDAZO.Terraria.Mesh
 {
+    using ServiceLocator = WELDAZO.Terraria.ServiceLocator.Main;
+
     public static class MeshBuilder
     {
         #region Methods

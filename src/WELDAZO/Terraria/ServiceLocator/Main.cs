@@ -12,20 +12,20 @@ namespace WELDAZO.Terraria.ServiceLocator
         }
 
         /// <summary>
-        /// Stays null until something assigns it. The create methods below only construct a
-        /// MainInstance and never set this property.
+        /// Set by the MainInstance's constructor.
         /// </summary>
         public static IMainInstance Instance { get; set; } = null;
 
         public static void CreateMainMenu()
         {
-            // The null check is outside the lock and never repeated inside, so two threads can
-            // both construct an instance.
             if (Instance == null)
             {
                 lock (Lock)
                 {
-                    new MainInstance();
+                    if (Instance == null)
+                    {
+                        new MainInstance();
+                    }
                 }
             }
         }
@@ -36,7 +36,10 @@ namespace WELDAZO.Terraria.ServiceLocator
             {
                 lock (Lock)
                 {
-                    new MainInstance();
+                    if (Instance == null)
+                    {
+                        new MainInstance();
+                    }
                 }
             }
         }

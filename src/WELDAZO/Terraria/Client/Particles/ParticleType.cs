@@ -1,0 +1,7 @@
+namespace WELDAZO.Terraria.Client.Particles
+{
+    public enum ParticleType
+    {
+        OnFire
+    }
+}

@@ -1,0 +1,58 @@
+using Terraria.Entities;
+using Terraria.Enums;
+using UnityEngine;
+using WELDAZO.Terraria.Behaviours.Attack;
+using WELDAZO.Terraria.Effects;
+using WELDAZO.Terraria.Entities.Actions;
+using WELDAZO.Terraria.Entities.Settings;
+using WELDAZO.Terraria.Entities.Statistics;
+using WELDAZO.Terraria.Entities.Strategies;
+using WELDAZO.Terraria.Items;
+using WELDAZO.Terraria.ServiceLocator;
+
+namespace WELDAZO.Terraria.Entities
+{
+    /// <summary>
+    /// The base of every living creature: its settings, body, weapons and the strategy it follows.
+    /// </summary>
+    public abstract class LivingCreature : ILivingCreature
+    {
+        public EntitySettings Settings { get; set; }
+        public IMainInstance MainInstance { get; private set; }
+        public EntityController EntityController { get; private set; }
+        public EntityGO EntityGO { get; set; }
+        public ICreatureActionStrategy Strategy { get; private set; }
+
+        public Item Ammo { get; set; }
+        public Item ItemInHand { get; set; }
+        public IAttackBehaviour AttackBehaviour { get; set; }
+        public CreatureAction ActiveAction { get; set; }
+
+        public EntityId EntityId => Settings.EntityId;
+        public Vector2 TrPosition { get; set; }
+        public Bounds Bounds => new Bounds(
+            new Vector3(TrPosition.x + Settings.Size.X / 2f, TrPosition.y + Settings.Size.Y / 2f),
+            new Vector3(Settings.Size.X, Settings.Size.Y));
+        public MovementBaseData MovementBaseData => Settings.Movement;
+        public AttackSettings AttackSettings => Settings.Attack;
+        public ILivingCreatureStatsController StatsController { get; private set; }
+        public IEffectManager EffectManager { get; } = new EffectManager();
+        public float WalkAnimationSpeed => Settings.WalkAnimationSpeed;
+
+        public virtual float LightIntensity => 0;
+        public virtual float LightRadius => 0;
+
+        /// <summary>
+        /// Subclasses set their Ammo and AttackBehaviour first, then call this.
+        /// </summary>
+        public virtual void Create(IMainInstance mainInstance)
+        {
+            MainInstance = mainInstance;
+            StatsController = new StatsController(Settings.MaxHealth);
+            EntityController = new EntityController(this, mainInstance, EntityGO);
+            Strategy = GetStrategy();
+        }
+
+        protected abstract ICreatureActionStrategy GetStrategy();
+    }
+}

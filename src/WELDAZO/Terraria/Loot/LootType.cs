@@ -1,0 +1,8 @@
+namespace WELDAZO.Terraria.Loot
+{
+    public enum LootType
+    {
+        Common,
+        Rare
+    }
+}

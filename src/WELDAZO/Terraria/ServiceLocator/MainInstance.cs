@@ -1,0 +1,51 @@
+using System;
+using Terraria.ThreadPool;
+using UnityEngine;
+using WELDAZO.Terraria.UI;
+using WELDAZO.Terraria.WorldDatas;
+
+namespace WELDAZO.Terraria.ServiceLocator
+{
+    public class MainInstance : IMainInstance
+    {
+        /// <summary>
+        /// A small world: four chunks, 128 tiles wide.
+        /// </summary>
+        public const int WorldChunks = 4;
+
+        public MainInstance()
+        {
+            Main.Instance = this;
+
+            UnityEvents = new GameObject("Main").AddComponent<UnityEvents>();
+            World = new World(WorldChunks, new WorldData { RandomSeed = new System.Random().Next(), WorldId = 1 });
+            PoolManager = new PoolManager();
+            BuildManager = new BuildManager(this);
+            CobwebManager = new CobwebManager(this);
+            PrefsManager = new PrefsManager();
+            FloatingTextManager = new FloatingTextManager(this);
+        }
+
+        public IWorld World { get; }
+        public UnityEvents UnityEvents { get; }
+        public PoolManager PoolManager { get; }
+        public BuildManager BuildManager { get; }
+        public CobwebManager CobwebManager { get; }
+        public PrefsManager PrefsManager { get; }
+        public FloatingTextManager FloatingTextManager { get; }
+
+        public event Action GameEjected;
+
+        public void Eject()
+        {
+            World.ExitWorld();
+            GameEjected?.Invoke();
+            ThreadProcessor.Instance.Clear();
+            UnityEngine.Object.Destroy(UnityEvents.gameObject);
+            if (Main.Instance == this)
+            {
+                Main.Instance = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the GameAnalytics analytics service's API, written for this project's scripts; not the SDK.
+// It sends nothing anywhere: it only records what the scripts asked for, so tests can read it back.
+using System.Collections.Generic;
+
+namespace GameAnalyticsSDK
+{
+    public static class GameAnalytics
+    {
+        private static readonly List<string> _designEvents = new List<string>();
+
+        public static Settings SettingsGA { get; } = new Settings();
+
+        public static bool IsInitialized { get; private set; }
+
+        public static int InitializeCount { get; private set; }
+
+        /// <summary>Design events in the order they were sent.</summary>
+        public static IReadOnlyList<string> DesignEvents => _designEvents;
+
+        public static void Initialize()
+        {
+            IsInitialized = true;
+            InitializeCount++;
+        }
+
+        public static void NewDesignEvent(string eventName) => _designEvents.Add(eventName);
+
+        /// <summary>For tests: forgets the keys, the initialization and the events.</summary>
+        public static void Reset()
+        {
+            SettingsGA.SetKeys(null, null);
+            IsInitialized = false;
+            InitializeCount = 0;
+            _designEvents.Clear();
+        }
+
+        public sealed class Settings
+        {
+            public string GameKey { get; private set; }
+
+            public string SecretKey { get; private set; }
+
+            public void SetKeys(string gameKey, string secretKey)
+            {
+                GameKey = gameKey;
+                SecretKey = secretKey;
+            }
+        }
+    }
+}
