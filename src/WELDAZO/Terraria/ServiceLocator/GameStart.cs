@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELDAZO.Terraria.Client;
 
 namespace WELDAZO.Terraria.ServiceLocator
 {
@@ -10,6 +11,7 @@ namespace WELDAZO.Terraria.ServiceLocator
         private void Awake()
         {
             Main.CreateMainGame();
+            GAController.Instance.SendSceneLoaded("Game", Time.time);
         }
 
         private void OnDestroy()

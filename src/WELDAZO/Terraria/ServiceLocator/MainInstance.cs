@@ -1,6 +1,7 @@
 using System;
 using Terraria.ThreadPool;
 using UnityEngine;
+using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -24,6 +25,7 @@ namespace WELDAZO.Terraria.ServiceLocator
             CobwebManager = new CobwebManager(this);
             PrefsManager = new PrefsManager();
             FloatingTextManager = new FloatingTextManager(this);
+            GAController.Instance.SendWorldCreated(false);
         }
 
         public IWorld World { get; }
