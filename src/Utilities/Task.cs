@@ -15,7 +15,7 @@ namespace Utilities
 
         public Task(IEnumerator routine)
         {
-            if (_runner == null || _runner.gameObject == null || !_runner.gameObject.activeInHierarchy)
+            if (_runner == null || !_runner.isActiveAndEnabled)
             {
                 _runner = new GameObject("TaskRunner").AddComponent<TaskRunner>();
             }

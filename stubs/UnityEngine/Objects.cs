@@ -329,6 +329,8 @@ namespace UnityEngine
         /// <summary>OnEnable has been called and OnDisable not since.</summary>
         internal bool IsLive { get; set; }
 
+        public bool isActiveAndEnabled => IsLive && !IsDestroyed;
+
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
