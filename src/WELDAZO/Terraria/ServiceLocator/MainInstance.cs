@@ -1,6 +1,7 @@
 using System;
 using Terraria.ThreadPool;
 using UnityEngine;
+using WELDAZO.Terraria.Mesh;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -24,6 +25,8 @@ namespace WELDAZO.Terraria.ServiceLocator
             CobwebManager = new CobwebManager(this);
             PrefsManager = new PrefsManager();
             FloatingTextManager = new FloatingTextManager(this);
+            QueueMeshes(true);
+            UnityEvents.OnTick += tick => QueueMeshes(false);
         }
 
         public IWorld World { get; }
@@ -45,6 +48,24 @@ namespace WELDAZO.Terraria.ServiceLocator
             if (Main.Instance == this)
             {
                 Main.Instance = null;
+            }
+        }
+
+        /// <summary>
+        /// Queues a mesh build for every chunklet, or for those marked changed, clearing the mark.
+        /// </summary>
+        private void QueueMeshes(bool all)
+        {
+            foreach (IChunk chunk in World.Chunks)
+            {
+                foreach (IChunklet chunklet in chunk.Chunklets)
+                {
+                    if (all || chunklet.IsChanged)
+                    {
+                        chunklet.IsChanged = false;
+                        ThreadProcessor.Instance.AddTask(() => MeshBuilder.CalculateChunkletMesh(chunk, chunklet.Index), Priority.Background);
+                    }
+                }
             }
         }
     }

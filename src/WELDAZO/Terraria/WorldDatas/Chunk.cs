@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using Terraria.Enums;
 using Utilities;
 using WELDAZO.Terraria.Light;
+using WELDAZO.Terraria.Mesh;
 using WELDAZO.Terraria.Tiles;
 
 namespace WELDAZO.Terraria.WorldDatas
@@ -84,6 +86,8 @@ namespace WELDAZO.Terraria.WorldDatas
             public Vector2i WorldPos { get; }
             public bool IsRendered { get; set; }
             public bool IsChanged { get; set; }
+            public UnityEngine.Mesh Mesh { get; } = new UnityEngine.Mesh();
+            public Dictionary<Vector2i, SpecialBlockType> SpecialBlocks { get; } = new Dictionary<Vector2i, SpecialBlockType>();
 
             public bool IsEmpty
             {

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using Terraria.Enums;
 using UnityEngine;
 using Utilities;
 using WELDAZO.Terraria.Light;
+using WELDAZO.Terraria.Mesh;
 using WELDAZO.Terraria.Tiles;
 
 namespace WELDAZO.Terraria.WorldDatas
@@ -29,5 +31,13 @@ namespace WELDAZO.Terraria.WorldDatas
         /// Set when a tile of the chunklet changed since its mesh was last built.
         /// </summary>
         bool IsChanged { get; set; }
+        /// <summary>
+        /// The chunklet's mesh, filled by its render task.
+        /// </summary>
+        UnityEngine.Mesh Mesh { get; }
+        /// <summary>
+        /// The glowing and burning blocks found when the chunklet was first rendered.
+        /// </summary>
+        Dictionary<Vector2i, SpecialBlockType> SpecialBlocks { get; }
     }
 }
