@@ -2,6 +2,7 @@ using System;
 using Terraria.ThreadPool;
 using UnityEngine;
 using WELDAZO.Terraria.Client;
+using WELDAZO.Terraria.Mesh;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -26,6 +27,8 @@ namespace WELDAZO.Terraria.ServiceLocator
             PrefsManager = new PrefsManager();
             FloatingTextManager = new FloatingTextManager(this);
             GAController.Instance.SendWorldCreated(false);
+            QueueMeshes(true);
+            UnityEvents.OnTick += tick => QueueMeshes(false);
         }
 
         public IWorld World { get; }
@@ -47,6 +50,24 @@ namespace WELDAZO.Terraria.ServiceLocator
             if (Main.Instance == this)
             {
                 Main.Instance = null;
+            }
+        }
+
+        /// <summary>
+        /// Queues a mesh build for every chunklet, or for those marked changed, clearing the mark.
+        /// </summary>
+        private void QueueMeshes(bool all)
+        {
+            foreach (IChunk chunk in World.Chunks)
+            {
+                foreach (IChunklet chunklet in chunk.Chunklets)
+                {
+                    if (all || chunklet.IsChanged)
+                    {
+                        chunklet.IsChanged = false;
+                        ThreadProcessor.Instance.AddTask(() => MeshBuilder.CalculateChunkletMesh(chunk, chunklet.Index), Priority.Background);
+                    }
+                }
             }
         }
     }
