@@ -16,6 +16,7 @@ namespace Example
             {
                 ("world", WorldDemo.Run),
                 ("meshes", MeshesDemo.Run),
+                ("shop", ShopDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

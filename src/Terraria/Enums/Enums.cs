@@ -44,8 +44,8 @@ namespace Terraria.Enums
         OnFire,
         Poisoned,
         Chilled,
-        Swiftness,
-        Ironskin
+        SwiftStep,
+        ToughSkin
     }
 
     public enum EntityAttackType

@@ -85,7 +85,7 @@ namespace WELDAZO.Terraria
         Ruby,
         Sapphire,
         HealingPotion,
-        SwiftnessPotion,
-        IronskinPotion
+        SwiftStepPotion,
+        ToughSkinPotion
     }
 }

@@ -53,6 +53,6 @@ namespace WELDAZO.Terraria.Helpers
         public static bool IsGemstone(ItemId id) => id == ItemId.Ruby || id == ItemId.Sapphire;
 
         public static bool IsPotion(ItemId id) =>
-            id == ItemId.HealingPotion || id == ItemId.SwiftnessPotion || id == ItemId.IronskinPotion;
+            id == ItemId.HealingPotion || id == ItemId.SwiftStepPotion || id == ItemId.ToughSkinPotion;
     }
 }
