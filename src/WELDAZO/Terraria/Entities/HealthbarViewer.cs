@@ -13,5 +13,10 @@ namespace WELDAZO.Terraria.Entities
         {
             _stats = statsController;
         }
+
+        /// <summary>
+        /// The bar's filled part, 0..1.
+        /// </summary>
+        public float Fill => _stats.Health / _stats.MaxHealth;
     }
 }

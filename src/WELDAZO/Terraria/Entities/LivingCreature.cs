@@ -17,6 +17,8 @@ namespace WELDAZO.Terraria.Entities
     /// </summary>
     public abstract class LivingCreature : ILivingCreature
     {
+        private Vector2 _trPosition;
+
         public EntitySettings Settings { get; set; }
         public IMainInstance MainInstance { get; private set; }
         public EntityController EntityController { get; private set; }
@@ -29,7 +31,18 @@ namespace WELDAZO.Terraria.Entities
         public CreatureAction ActiveAction { get; set; }
 
         public EntityId EntityId => Settings.EntityId;
-        public Vector2 TrPosition { get; set; }
+        /// <summary>
+        /// Moves the EntityGO with it.
+        /// </summary>
+        public Vector2 TrPosition
+        {
+            get { return _trPosition; }
+            set
+            {
+                _trPosition = value;
+                EntityGO.transform.position = value;
+            }
+        }
         public Bounds Bounds => new Bounds(
             new Vector3(TrPosition.x + Settings.Size.X / 2f, TrPosition.y + Settings.Size.Y / 2f),
             new Vector3(Settings.Size.X, Settings.Size.Y));
@@ -43,14 +56,27 @@ namespace WELDAZO.Terraria.Entities
         public virtual float LightRadius => 0;
 
         /// <summary>
-        /// Subclasses set their Ammo and AttackBehaviour first, then call this.
+        /// Runs once Settings, EntityGO and TrPosition are set. Subclasses set their Ammo and
+        /// AttackBehaviour first, then call this.
         /// </summary>
         public virtual void Create(IMainInstance mainInstance)
         {
             MainInstance = mainInstance;
             StatsController = new StatsController(Settings.MaxHealth);
             EntityController = new EntityController(this, mainInstance, EntityGO);
+            EntityController.SurroundingController.UpdateBlocks(TrPosition);
             Strategy = GetStrategy();
+            EntityGO.UpdateModelSize(new Vector2(Settings.Size.X, Settings.Size.Y));
+            EntityGO.UpdateContainerPosition(Bounds);
+            EntityGO.InitHealthbar(StatsController);
+        }
+
+        /// <summary>
+        /// Called by the EntityRegistry on each game tick.
+        /// </summary>
+        public virtual void Tick(long tick)
+        {
+            Strategy.ApplyStrategy(tick);
         }
 
         protected abstract ICreatureActionStrategy GetStrategy();

@@ -1,4 +1,5 @@
 using System;
+using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -16,6 +17,7 @@ namespace WELDAZO.Terraria.ServiceLocator
         CobwebManager CobwebManager { get; }
         PrefsManager PrefsManager { get; }
         FloatingTextManager FloatingTextManager { get; }
+        EntityRegistry EntityRegistry { get; }
 
         event Action GameEjected;
 

@@ -1,6 +1,7 @@
 using System;
 using Terraria.ThreadPool;
 using UnityEngine;
+using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -24,6 +25,7 @@ namespace WELDAZO.Terraria.ServiceLocator
             CobwebManager = new CobwebManager(this);
             PrefsManager = new PrefsManager();
             FloatingTextManager = new FloatingTextManager(this);
+            EntityRegistry = new EntityRegistry(this);
         }
 
         public IWorld World { get; }
@@ -33,6 +35,7 @@ namespace WELDAZO.Terraria.ServiceLocator
         public CobwebManager CobwebManager { get; }
         public PrefsManager PrefsManager { get; }
         public FloatingTextManager FloatingTextManager { get; }
+        public EntityRegistry EntityRegistry { get; }
 
         public event Action GameEjected;
 
