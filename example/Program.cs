@@ -17,6 +17,7 @@ namespace Example
                 ("world", WorldDemo.Run),
                 ("meshes", MeshesDemo.Run),
                 ("shop", ShopDemo.Run),
+                ("creatures", CreaturesDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

@@ -3,6 +3,7 @@ using Terraria.ThreadPool;
 using UnityEngine;
 using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Mesh;
+using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -29,6 +30,7 @@ namespace WELDAZO.Terraria.ServiceLocator
             GAController.Instance.SendWorldCreated(false);
             QueueMeshes(true);
             UnityEvents.OnTick += tick => QueueMeshes(false);
+            EntityRegistry = new EntityRegistry(this);
         }
 
         public IWorld World { get; }
@@ -38,6 +40,7 @@ namespace WELDAZO.Terraria.ServiceLocator
         public CobwebManager CobwebManager { get; }
         public PrefsManager PrefsManager { get; }
         public FloatingTextManager FloatingTextManager { get; }
+        public EntityRegistry EntityRegistry { get; }
 
         public event Action GameEjected;
 
