@@ -15,6 +15,7 @@ namespace Example
             var demos = new (string Name, Action Run)[]
             {
                 ("world", WorldDemo.Run),
+                ("liquids", LiquidsDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

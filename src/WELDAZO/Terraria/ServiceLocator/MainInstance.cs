@@ -1,6 +1,7 @@
 using System;
 using Terraria.ThreadPool;
 using UnityEngine;
+using WELDAZO.Terraria.Liquids;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -24,6 +25,13 @@ namespace WELDAZO.Terraria.ServiceLocator
             CobwebManager = new CobwebManager(this);
             PrefsManager = new PrefsManager();
             FloatingTextManager = new FloatingTextManager(this);
+
+            LiquidController liquids = new LiquidController(this);
+            foreach (IChunk chunk in World.Chunks)
+            {
+                liquids.Notify(chunk);
+            }
+            liquids.Notify();
         }
 
         public IWorld World { get; }
