@@ -18,6 +18,7 @@ namespace Example
                 ("meshes", MeshesDemo.Run),
                 ("shop", ShopDemo.Run),
                 ("creatures", CreaturesDemo.Run),
+                ("liquids", LiquidsDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

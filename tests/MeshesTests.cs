@@ -20,15 +20,18 @@ namespace Tests
 
         private IChunklet Chunklet => _world.Chunks[1].Chunklets[6];
 
-        private void Put(int x, int y, TileData tile, ChunkletLayer layer = ChunkletLayer.Main)
+        private void Put(int x, int y, TileData tile, ChunkletLayer layer = ChunkletLayer.Main, bool raiseTileChanged = true)
         {
-            _world.UpdateBlock(new Vector2i(32 + x, 192 + y), tile, layer, true, false, true);
+            _world.UpdateBlock(new Vector2i(32 + x, 192 + y), tile, layer, raiseTileChanged, false, true);
         }
 
         private void Put(int x, int y, ItemId id) => Put(x, y, new TileData(id));
 
+        /// <summary>
+        /// Still water: the liquid code is not told, so the mesh sees it as placed.
+        /// </summary>
         private void Water(int x, int y, byte depth) =>
-            Put(x, y, new TileData(ItemId.Air, 0, ItemId.Air, 0, depth, LiquidType.Water), ChunkletLayer.Liquid);
+            Put(x, y, new TileData(ItemId.Air, 0, ItemId.Air, 0, depth, LiquidType.Water), ChunkletLayer.Liquid, false);
 
         /// <summary>
         /// Each quad of a submesh: its cell, the uv of its lower left corner and its top corners' heights.
@@ -125,7 +128,7 @@ namespace Tests
             Water(5, 11, 64);
             Water(5, 12, 32);
             Water(20, 10, 128);
-            Put(20, 11, ItemId.Stone);
+            Put(20, 11, new TileData(ItemId.Stone), ChunkletLayer.Main, false);
             Water(30, 1, 64);
             Water(31, 1, 128);
 

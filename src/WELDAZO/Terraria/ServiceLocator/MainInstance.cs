@@ -4,6 +4,7 @@ using UnityEngine;
 using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Mesh;
 using WELDAZO.Terraria.Entities;
+using WELDAZO.Terraria.Liquids;
 using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 
@@ -31,6 +32,13 @@ namespace WELDAZO.Terraria.ServiceLocator
             QueueMeshes(true);
             UnityEvents.OnTick += tick => QueueMeshes(false);
             EntityRegistry = new EntityRegistry(this);
+
+            LiquidController liquids = new LiquidController(this);
+            foreach (IChunk chunk in World.Chunks)
+            {
+                liquids.Notify(chunk);
+            }
+            liquids.Notify();
         }
 
         public IWorld World { get; }
