@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Terraria.Enums;
 using UnityEngine;
+using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Entities.Settings;
 using WELDAZO.Terraria.ServiceLocator;
 
@@ -39,6 +40,7 @@ namespace WELDAZO.Terraria.Entities
             creature.TrPosition = position;
             creature.Create(_mainInstance);
             creature.EntityController.Enable();
+            GAController.Instance.SendEntitySpawned(entityId);
             _creatures.Add(creature);
             if (creature is Player player)
             {

@@ -48,7 +48,8 @@ namespace WELDAZO.Terraria.Entities
             new Vector3(Settings.Size.X, Settings.Size.Y));
         public MovementBaseData MovementBaseData => Settings.Movement;
         public AttackSettings AttackSettings => Settings.Attack;
-        public ILivingCreatureStatsController StatsController { get; private set; }
+        public StatsController StatsController { get; private set; }
+        ILivingCreatureStatsController ILivingCreature.StatsController => StatsController;
         public IEffectManager EffectManager { get; } = new EffectManager();
         public float WalkAnimationSpeed => Settings.WalkAnimationSpeed;
 
@@ -77,6 +78,15 @@ namespace WELDAZO.Terraria.Entities
         public virtual void Tick(long tick)
         {
             Strategy.ApplyStrategy(tick);
+        }
+
+        /// <summary>
+        /// A strike or a shot on this creature: the user's on a creature, a creature's on the
+        /// player. The item is what hit, if any.
+        /// </summary>
+        public virtual void Hit(ILivingCreature attacker, Item item, float damage, DamageType type, Vector2 hitDirection, float force)
+        {
+            StatsController.TakeDamage(damage);
         }
 
         protected abstract ICreatureActionStrategy GetStrategy();

@@ -14,5 +14,13 @@ namespace WELDAZO.Terraria.Entities.Statistics
         public bool IsAlive => Health > 0;
         public float Health { get; private set; }
         public float MaxHealth { get; }
+
+        /// <summary>
+        /// Lowers the health, never below 0.
+        /// </summary>
+        public void TakeDamage(float damage)
+        {
+            Health = System.Math.Max(0, Health - damage);
+        }
     }
 }
