@@ -19,6 +19,7 @@ namespace Example
                 ("shop", ShopDemo.Run),
                 ("creatures", CreaturesDemo.Run),
                 ("liquids", LiquidsDemo.Run),
+                ("behaviour", BehaviourDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

@@ -39,7 +39,7 @@ namespace Tests
         {
             IMainInstance game = TestGame.Start();
             LivingCreature zombie = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(10, 100));
-            LivingCreature target = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(12, 100));
+            LivingCreature target = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(40, 100));
             var calls = new List<string>();
 
             zombie.EntityController.Attack(target, () => calls.Add("launch"), () => calls.Add("finish"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Terraria.Enums;
 using UnityEngine;
+using WELDAZO.Terraria.Behaviours.Attack;
 using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Entities.Settings;
 using WELDAZO.Terraria.ServiceLocator;
@@ -21,6 +22,7 @@ namespace WELDAZO.Terraria.Entities
         public EntityRegistry(IMainInstance mainInstance)
         {
             _mainInstance = mainInstance;
+            Projectiles = new Projectiles(mainInstance);
             mainInstance.UnityEvents.OnTick += OnTick;
         }
 
@@ -28,6 +30,11 @@ namespace WELDAZO.Terraria.Entities
         /// The user's character, once spawned.
         /// </summary>
         public Player Player { get; private set; }
+
+        /// <summary>
+        /// The creatures' shots in flight.
+        /// </summary>
+        public Projectiles Projectiles { get; }
 
         /// <summary>
         /// Makes the creature of that kind with its bottom-left corner at position.
@@ -62,6 +69,7 @@ namespace WELDAZO.Terraria.Entities
             {
                 creature.Tick(tick);
             }
+            Projectiles.Tick();
         }
 
         /// <summary>
