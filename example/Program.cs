@@ -19,6 +19,7 @@ namespace Example
                 ("shop", ShopDemo.Run),
                 ("creatures", CreaturesDemo.Run),
                 ("liquids", LiquidsDemo.Run),
+                ("hits", HitsDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

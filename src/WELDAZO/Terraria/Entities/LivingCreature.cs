@@ -7,7 +7,9 @@ using WELDAZO.Terraria.Entities.Actions;
 using WELDAZO.Terraria.Entities.Settings;
 using WELDAZO.Terraria.Entities.Statistics;
 using WELDAZO.Terraria.Entities.Strategies;
+using WELDAZO.Terraria.Helpers;
 using WELDAZO.Terraria.Items;
+using WELDAZO.Terraria.Light;
 using WELDAZO.Terraria.ServiceLocator;
 
 namespace WELDAZO.Terraria.Entities
@@ -50,7 +52,8 @@ namespace WELDAZO.Terraria.Entities
         public AttackSettings AttackSettings => Settings.Attack;
         public StatsController StatsController { get; private set; }
         ILivingCreatureStatsController ILivingCreature.StatsController => StatsController;
-        public IEffectManager EffectManager { get; } = new EffectManager();
+        public EffectManager EffectManager { get; } = new EffectManager();
+        IEffectManager ILivingCreature.EffectManager => EffectManager;
         public float WalkAnimationSpeed => Settings.WalkAnimationSpeed;
 
         public virtual float LightIntensity => 0;
@@ -65,6 +68,8 @@ namespace WELDAZO.Terraria.Entities
             MainInstance = mainInstance;
             StatsController = new StatsController(Settings.MaxHealth);
             EntityController = new EntityController(this, mainInstance, EntityGO);
+            EffectManager.EffectActivated += EntityController.HandleEffectActivation;
+            EffectManager.EffectDeactivated += EntityController.HandleEffectDeactivation;
             EntityController.SurroundingController.UpdateBlocks(TrPosition);
             Strategy = GetStrategy();
             EntityGO.UpdateModelSize(new Vector2(Settings.Size.X, Settings.Size.Y));
@@ -78,15 +83,39 @@ namespace WELDAZO.Terraria.Entities
         public virtual void Tick(long tick)
         {
             Strategy.ApplyStrategy(tick);
+            float light = MainInstance.World.GetLightData(Bounds.center.ToV2i()).Value / (float)LightData.Max;
+            EntityController.UpdateStaticLight(new Vector4(light, light, light, 1));
         }
 
         /// <summary>
         /// A strike or a shot on this creature: the user's on a creature, a creature's on the
-        /// player. The item is what hit, if any.
+        /// player. The item is what hit, if any; its buff takes effect. A dead creature takes no hits.
         /// </summary>
         public virtual void Hit(ILivingCreature attacker, Item item, float damage, DamageType type, Vector2 hitDirection, float force)
         {
+            if (!StatsController.IsAlive)
+            {
+                return;
+            }
             StatsController.TakeDamage(damage);
+            EntityController.VisualizeHit(attacker, hitDirection, force, damage, new Vector3(Bounds.center.x, Bounds.max.y), Color.red, type);
+            if (!StatsController.IsAlive)
+            {
+                Die(attacker, type, hitDirection);
+            }
+            else if (item != null && item.Properties.BuffId != BuffId.None)
+            {
+                EffectManager.Apply(new Consumable(item));
+            }
+        }
+
+        /// <summary>
+        /// The corpse explodes away from the hit and the creature leaves the world.
+        /// </summary>
+        protected virtual void Die(ILivingCreature attacker, DamageType type, Vector2 hitDirection)
+        {
+            EntityController.Death(hitDirection);
+            MainInstance.EntityRegistry.Remove(this);
         }
 
         protected abstract ICreatureActionStrategy GetStrategy();

@@ -1,3 +1,6 @@
+using Terraria.Enums;
+using UnityEngine;
+using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Entities.Movement;
 using WELDAZO.Terraria.Entities.Strategies;
 
@@ -13,6 +16,12 @@ namespace WELDAZO.Terraria.Entities
         public override void Tick(long tick)
         {
             EntityController.Move(Input);
+        }
+
+        protected override void Die(ILivingCreature attacker, DamageType type, Vector2 hitDirection)
+        {
+            base.Die(attacker, type, hitDirection);
+            GAController.Instance.SendPlayerDied(attacker.EntityId, type);
         }
 
         protected override ICreatureActionStrategy GetStrategy()

@@ -12,6 +12,12 @@ namespace WELDAZO.Terraria.ServiceLocator
     public class PoolManager
     {
         private readonly Stack<MeshData> _meshDatas = new Stack<MeshData>();
+        private readonly List<ExplodingCorpseController> _corpses = new List<ExplodingCorpseController>();
+
+        /// <summary>
+        /// The corpse controllers made so far; one that has finished exploding is handed out again.
+        /// </summary>
+        public IReadOnlyList<ExplodingCorpseController> Corpses => _corpses;
 
         public MeshData GetMeshData()
         {
@@ -31,7 +37,13 @@ namespace WELDAZO.Terraria.ServiceLocator
 
         public ExplodingCorpseController GetExplodingCorpseController()
         {
-            return new ExplodingCorpseController();
+            ExplodingCorpseController corpse = _corpses.Find(free => !free.IsExploding);
+            if (corpse == null)
+            {
+                corpse = new ExplodingCorpseController();
+                _corpses.Add(corpse);
+            }
+            return corpse;
         }
 
         public ParticlesGO GetParticles(ParticleType type)
