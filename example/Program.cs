@@ -20,6 +20,7 @@ namespace Example
                 ("creatures", CreaturesDemo.Run),
                 ("liquids", LiquidsDemo.Run),
                 ("behaviour", BehaviourDemo.Run),
+                ("hits", HitsDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))
