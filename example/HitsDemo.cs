@@ -43,11 +43,19 @@ namespace Example
             ExplodingCorpseController corpse = game.PoolManager.Corpses[0];
             Console.WriteLine($"corpse pieces: {string.Join(" ", corpse.Pieces)}");
 
-            LivingCreature wizard = game.EntityRegistry.Spawn(EntityId.WizardOfFire, new Vector2(20, 100));
-            player.Hit(wizard, wizard.Ammo, wizard.Ammo.Damage, DamageType.Projectile, player.TrPosition - wizard.TrPosition, 1);
-            Console.WriteLine($"{wizard.Ammo.Name} hits the player: health {player.StatsController.Health}, particles {Particles(player)}");
+            LivingCreature wizard = game.EntityRegistry.Spawn(EntityId.WizardOfFire, new Vector2(18, 100));
+            int frames = 0;
+            while (Particles(player) == "none" && frames++ < 600)
+            {
+                Engine.Frame();
+            }
+            Console.WriteLine($"after {frames} frames the wizard's {wizard.Ammo.Name} hits: player health {player.StatsController.Health}, particles {Particles(player)}");
+            while (wizard.StatsController.IsAlive)
+            {
+                wizard.Hit(player, null, player.AttackSettings.Damage, DamageType.Melee, wizard.TrPosition - player.TrPosition, 1);
+            }
             Engine.Frames(180);
-            Console.WriteLine($"3 s later: particles {Particles(player)}");
+            Console.WriteLine($"wizard struck down; 3 s later: particles {Particles(player)}");
             Game.Leave(scene);
         }
 

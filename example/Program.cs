@@ -21,6 +21,7 @@ namespace Example
                 ("liquids", LiquidsDemo.Run),
                 ("behaviour", BehaviourDemo.Run),
                 ("hits", HitsDemo.Run),
+                ("analytics", AnalyticsDemo.Run),
             };
 
             foreach (var demo in demos.Where(d => args.Length == 0 || args.Contains(d.Name)))

@@ -1,7 +1,13 @@
 using System.Linq;
 using GameAnalyticsSDK;
+using Terraria.Enums;
 using UnityEngine;
+using Utilities;
+using WELDAZO.Terraria;
 using WELDAZO.Terraria.Client;
+using WELDAZO.Terraria.Entities;
+using WELDAZO.Terraria.ServiceLocator;
+using WELDAZO.Terraria.Tiles;
 using Xunit;
 
 namespace Tests
@@ -9,12 +15,29 @@ namespace Tests
     public class AnalyticsAndCurveTests
     {
         [Fact]
-        public void StartSendsWorldAndSceneEvents()
+        public void GameSendsItsEventsUpToThePlayersDeath()
         {
             int before = GameAnalytics.DesignEvents.Count;
-            TestGame.Start();
+            IMainInstance game = TestGame.Start();
+            for (int x = 0; x < 30; x++)
+            {
+                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+            }
+            LivingCreature player = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(10, 100));
+            game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(14, 100));
+            for (int frame = 0; frame < 6000 && player.StatsController.IsAlive; frame++)
+            {
+                Engine.Frame();
+            }
 
-            Assert.Equal(new[] { "World loaded : Small", "Scene loaded : Game" }, GameAnalytics.DesignEvents.Skip(before));
+            Assert.Equal(new[]
+            {
+                "World loaded : Small",
+                "Scene loaded : Game",
+                "Entity spawned : Player",
+                "Entity spawned : Zombie",
+                "Player died : Death reason : Melee : Attacker Zombie",
+            }, GameAnalytics.DesignEvents.Skip(before));
         }
 
         [Fact]
