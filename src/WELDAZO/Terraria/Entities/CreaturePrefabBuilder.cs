@@ -1,3 +1,4 @@
+// Placeholder for the creature prefabs, which are engine assets: each is built in code, blank.
 using System;
 using System.Linq;
 using System.Reflection;
