@@ -3,11 +3,9 @@ using System.Linq;
 using GameAnalyticsSDK;
 using Terraria.Enums;
 using UnityEngine;
-using Utilities;
 using WELDAZO.Terraria;
 using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.ServiceLocator;
-using WELDAZO.Terraria.Tiles;
 
 namespace Example
 {
@@ -24,7 +22,7 @@ namespace Example
             IMainInstance game = Main.Instance;
             for (int x = 0; x < 30; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                Game.Build(x, 99, ItemId.Stone);
             }
             LivingCreature player = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(10, 100));
             game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(14, 100));

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using Terraria.Enums;
 using UnityEngine;
-using Utilities;
 using WELDAZO.Terraria;
 using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.ServiceLocator;
-using WELDAZO.Terraria.Tiles;
 
 namespace Example
 {
@@ -21,11 +19,11 @@ namespace Example
             IMainInstance game = Main.Instance;
             for (int i = 0; i <= 40; i++)
             {
-                game.World.UpdateBlock(new Vector2i(i, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                Game.Build(i, 99, ItemId.Stone);
                 if (i < 16)
                 {
-                    game.World.UpdateBlock(new Vector2i(0, 100 + i), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
-                    game.World.UpdateBlock(new Vector2i(40, 100 + i), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                    Game.Build(0, 100 + i, ItemId.Stone);
+                    Game.Build(40, 100 + i, ItemId.Stone);
                 }
             }
             Player player = (Player)game.EntityRegistry.Spawn(EntityId.Player, new Vector2(20, 100));

@@ -23,13 +23,13 @@ namespace Example
             IMainInstance game = Main.Instance;
             for (int x = 0; x < 60; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                Game.Build(x, 99, ItemId.Stone);
             }
             // A pool between two stone walls.
             for (int y = 100; y < 102; y++)
             {
-                game.World.UpdateBlock(new Vector2i(49, y), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
-                game.World.UpdateBlock(new Vector2i(55, y), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                Game.Build(49, y, ItemId.Stone);
+                Game.Build(55, y, ItemId.Stone);
                 for (int x = 50; x < 55; x++)
                 {
                     game.World.UpdateBlock(new Vector2i(x, y), TileSet.GetEmptyLiquidSource(LiquidType.Water), ChunkletLayer.Liquid, false, true, true);

@@ -1,5 +1,9 @@
+using Terraria.Enums;
 using UnityEngine;
+using Utilities;
+using WELDAZO.Terraria;
 using WELDAZO.Terraria.ServiceLocator;
+using WELDAZO.Terraria.Tiles;
 
 namespace Example
 {
@@ -14,6 +18,14 @@ namespace Example
             var scene = new GameObject("Game");
             scene.AddComponent<GameStart>();
             return scene;
+        }
+
+        /// <summary>
+        /// Places a block as the player does.
+        /// </summary>
+        public static void Build(int x, int y, ItemId id)
+        {
+            Main.Instance.World.UpdateBlock(new Vector2i(x, y), new TileData(id), ChunkletLayer.Main, true, false, true);
         }
 
         public static void Leave(GameObject scene)

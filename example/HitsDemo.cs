@@ -3,12 +3,10 @@ using System.Linq;
 using Anima2D;
 using Terraria.Enums;
 using UnityEngine;
-using Utilities;
 using WELDAZO.Terraria;
 using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.Particles;
 using WELDAZO.Terraria.ServiceLocator;
-using WELDAZO.Terraria.Tiles;
 
 namespace Example
 {
@@ -23,7 +21,7 @@ namespace Example
             IMainInstance game = Main.Instance;
             for (int x = 0; x < 60; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                Game.Build(x, 99, ItemId.Stone);
             }
             Player player = (Player)game.EntityRegistry.Spawn(EntityId.Player, new Vector2(10, 100));
             LivingCreature zombie = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(12, 100));
@@ -61,8 +59,8 @@ namespace Example
 
         private static string Particles(Player player)
         {
-            ParticlesGO particles = player.EntityGO.GetComponentsInChildren<ParticlesGO>(true).SingleOrDefault();
-            return particles == null ? "none" : $"{particles.name} active {particles.gameObject.activeSelf}";
+            ParticlesGO particles = player.EntityGO.GetComponentsInChildren<ParticlesGO>().SingleOrDefault();
+            return particles == null ? "none" : $"{particles.name} burning";
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Example
                 {
                     if (x == 10 || x == 19 || y < 13 && basin[12 - y][x - 10] == '#')
                     {
-                        world.UpdateBlock(new Vector2i(x, y), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                        Game.Build(x, y, ItemId.Stone);
                     }
                 }
             }

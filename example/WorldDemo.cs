@@ -28,9 +28,9 @@ namespace Example
             Engine.Frames(60);
             Console.WriteLine($"ticks after 60 frames (1 s): {game.UnityEvents.Time}");
 
-            game.World.UpdateBlock(new Vector2i(10, 100), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
-            game.World.UpdateBlock(new Vector2i(11, 100), new TileData(ItemId.Dirt), ChunkletLayer.Main, true, false, true);
-            game.World.UpdateBlock(new Vector2i(12, 100), new TileData(ItemId.Torch), ChunkletLayer.Main, true, false, true);
+            Game.Build(10, 100, ItemId.Stone);
+            Game.Build(11, 100, ItemId.Dirt);
+            Game.Build(12, 100, ItemId.Torch);
             game.World.UpdateBlock(new Vector2i(10, 100), new TileData(ItemId.Air, 0, ItemId.StoneWall), ChunkletLayer.Wall, true, false, true);
             game.World.UpdateBlock(new Vector2i(33, 101), new TileData(ItemId.Air, 0, ItemId.WoodWall), ChunkletLayer.Wall, true, false, true);
             game.BuildManager.Destroy(null, true, new Vector2i(11, 100), true, true, ChunkletLayer.Main);

@@ -2,12 +2,10 @@ using System.Linq;
 using GameAnalyticsSDK;
 using Terraria.Enums;
 using UnityEngine;
-using Utilities;
 using WELDAZO.Terraria;
 using WELDAZO.Terraria.Client;
 using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.ServiceLocator;
-using WELDAZO.Terraria.Tiles;
 using Xunit;
 
 namespace Tests
@@ -21,7 +19,7 @@ namespace Tests
             IMainInstance game = TestGame.Start();
             for (int x = 0; x < 30; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                TestGame.Build(x, 99, ItemId.Stone);
             }
             LivingCreature player = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(10, 100));
             game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(14, 100));

@@ -114,7 +114,7 @@ namespace Tests
             IMainInstance game = TestGame.Start();
             for (int x = 0; x < 40; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                TestGame.Build(x, 99, ItemId.Stone);
             }
             foreach (Vector2i wall in walls)
             {

@@ -3,12 +3,10 @@ using Anima2D;
 using GameAnalyticsSDK;
 using Terraria.Enums;
 using UnityEngine;
-using Utilities;
 using WELDAZO.Terraria;
 using WELDAZO.Terraria.Entities;
 using WELDAZO.Terraria.Particles;
 using WELDAZO.Terraria.ServiceLocator;
-using WELDAZO.Terraria.Tiles;
 using Xunit;
 
 namespace Tests
@@ -21,7 +19,7 @@ namespace Tests
             IMainInstance game = TestGame.Start();
             for (int x = 0; x < 40; x++)
             {
-                game.World.UpdateBlock(new Vector2i(x, 99), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+                TestGame.Build(x, 99, ItemId.Stone);
             }
             Player player = (Player)game.EntityRegistry.Spawn(EntityId.Player, new Vector2(35, 100));
             LivingCreature zombie = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(12, 100));

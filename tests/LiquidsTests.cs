@@ -140,7 +140,7 @@ namespace Tests
 
         private static void Stone(IWorld world, int x, int y)
         {
-            world.UpdateBlock(new Vector2i(x, y), new TileData(ItemId.Stone), ChunkletLayer.Main, true, false, true);
+            TestGame.Build(x, y, ItemId.Stone);
         }
 
         private static void Pour(IWorld world, int x, int y, LiquidType liquid, byte depth = 128)

@@ -19,7 +19,6 @@ namespace Utilities
         public static Vector2i Zero => new Vector2i(0, 0);
 
         public static Vector2i operator +(Vector2i a, Vector2i b) => new Vector2i(a.x + b.x, a.y + b.y);
-        public static Vector2i operator -(Vector2i a, Vector2i b) => new Vector2i(a.x - b.x, a.y - b.y);
         public static bool operator ==(Vector2i a, Vector2i b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2i a, Vector2i b) => !(a == b);
 

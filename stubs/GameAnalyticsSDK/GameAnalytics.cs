@@ -10,8 +10,6 @@ namespace GameAnalyticsSDK
 
         public static Settings SettingsGA { get; } = new Settings();
 
-        public static bool IsInitialized { get; private set; }
-
         public static int InitializeCount { get; private set; }
 
         /// <summary>Design events in the order they were sent.</summary>
@@ -19,20 +17,10 @@ namespace GameAnalyticsSDK
 
         public static void Initialize()
         {
-            IsInitialized = true;
             InitializeCount++;
         }
 
         public static void NewDesignEvent(string eventName) => _designEvents.Add(eventName);
-
-        /// <summary>For tests: forgets the keys, the initialization and the events.</summary>
-        public static void Reset()
-        {
-            SettingsGA.SetKeys(null, null);
-            IsInitialized = false;
-            InitializeCount = 0;
-            _designEvents.Clear();
-        }
 
         public sealed class Settings
         {

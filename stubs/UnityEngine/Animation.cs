@@ -8,13 +8,12 @@ namespace UnityEngine
     /// <summary>
     /// Holds parameters. A trigger naming one of the controller's clips (ignoring case) plays that clip
     /// from the start; the Engine steps it each frame and fires its events on this GameObject's scripts.
-    /// Playback rate is deltaTime * speed * the "AttackSpeed" float (when that was set above 0).
+    /// Playback rate is deltaTime * the "AttackSpeed" float (when that was set above 0).
     /// </summary>
     public class Animator : Behaviour
     {
         private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         private Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private Dictionary<string, int> _integers = new Dictionary<string, int>();
         private List<string> _pendingTriggers = new List<string>();
         private AnimationClip _playing;
         private double _clipTime;
@@ -22,14 +21,10 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public float speed { get; set; } = 1f;
-
         public void SetBool(string name, bool value) => _bools[name] = value;
         public bool GetBool(string name) => _bools.TryGetValue(name, out bool value) && value;
         public void SetFloat(string name, float value) => _floats[name] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
-        public void SetInteger(string name, int value) => _integers[name] = value;
-        public int GetInteger(string name) => _integers.TryGetValue(name, out int value) ? value : 0;
 
         public void SetTrigger(string name)
         {
@@ -38,8 +33,6 @@ namespace UnityEngine
                 _pendingTriggers.Add(name);
             }
         }
-
-        public void ResetTrigger(string name) => _pendingTriggers.Remove(name);
 
         /// <summary>Consumes pending triggers, advances the playing clip and fires the events it passed.</summary>
         internal void Step(float deltaTime)
@@ -65,7 +58,7 @@ namespace UnityEngine
             bool isFirstStep = _isFirstStep;
             double previous = _clipTime;
             double factor = _floats.TryGetValue("AttackSpeed", out float attackSpeed) && attackSpeed > 0f ? attackSpeed : 1f;
-            _clipTime = previous + deltaTime * factor * speed;
+            _clipTime = previous + deltaTime * factor;
             _isFirstStep = false;
             if (_clipTime >= playing.length)
             {
@@ -93,7 +86,6 @@ namespace UnityEngine
             var copy = (Animator)base.CloneForInstantiate();
             copy._bools = new Dictionary<string, bool>(_bools);
             copy._floats = new Dictionary<string, float>(_floats);
-            copy._integers = new Dictionary<string, int>(_integers);
             copy._pendingTriggers = new List<string>();
             copy._playing = null;
             return copy;

@@ -17,7 +17,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0f, 0f);
-        public static Vector2 one => new Vector2(1f, 1f);
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -86,7 +85,6 @@ namespace UnityEngine
         public void Normalize() => this = normalized;
 
         public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -118,29 +116,7 @@ namespace UnityEngine
         }
 
         public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
-        public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
 
-        public float sqrMagnitude => x * x + y * y + z * z + w * w;
-        public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-        public Vector4 normalized
-        {
-            get
-            {
-                float length = magnitude;
-                return length > 1e-5f ? this / length : zero;
-            }
-        }
-
-        public void Normalize() => this = normalized;
-
-        public static float Distance(Vector4 a, Vector4 b) => (a - b).magnitude;
-
-        public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-        public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        public static Vector4 operator -(Vector4 v) => new Vector4(-v.x, -v.y, -v.z, -v.w);
-        public static Vector4 operator *(Vector4 v, float d) => new Vector4(v.x * d, v.y * d, v.z * d, v.w * d);
-        public static Vector4 operator *(float d, Vector4 v) => v * d;
-        public static Vector4 operator /(Vector4 v, float d) => new Vector4(v.x / d, v.y / d, v.z / d, v.w / d);
         public static bool operator ==(Vector4 a, Vector4 b) => a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w;
         public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
 
@@ -151,8 +127,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A rotation. Besides the four components it keeps the euler angles it was built from, as given
-    /// (not brought into the 0..360 range).
+    /// A rotation.
     /// </summary>
     public struct Quaternion
     {
@@ -160,7 +135,6 @@ namespace UnityEngine
         public float y;
         public float z;
         public float w;
-        private Vector3 _eulerAngles;
 
         private Quaternion(float x, float y, float z, float w)
         {
@@ -168,26 +142,17 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
             this.w = w;
-            _eulerAngles = Vector3.zero;
         }
 
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
-
-        public Vector3 eulerAngles
-        {
-            get => _eulerAngles;
-            set => this = Euler(value);
-        }
 
         public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
         /// <summary>Rotates about z first, then x, then y (angles in degrees).</summary>
         public static Quaternion Euler(Vector3 euler)
         {
-            Quaternion result = Multiply(Multiply(AboutAxis(0f, 1f, 0f, euler.y), AboutAxis(1f, 0f, 0f, euler.x)),
+            return Multiply(Multiply(AboutAxis(0f, 1f, 0f, euler.y), AboutAxis(1f, 0f, 0f, euler.x)),
                 AboutAxis(0f, 0f, 1f, euler.z));
-            result._eulerAngles = euler;
-            return result;
         }
 
         private static Quaternion AboutAxis(float ax, float ay, float az, float degrees)
@@ -212,7 +177,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Epsilon = float.Epsilon;
 
         /// <summary>1 for zero and positive values, -1 for negative ones.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -224,35 +188,13 @@ namespace UnityEngine
         public static int Abs(int value) => Math.Abs(value);
         public static float Exp(float power) => (float)Math.Exp(power);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         /// <summary>Halves go to the even neighbour (2.5 -> 2, 3.5 -> 4).</summary>
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static float Floor(float f) => (float)Math.Floor(f);
         public static float Atan(float f) => (float)Math.Atan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-
-        /// <summary>True when a and b differ by at most a millionth of the larger magnitude (at least 1e-6).</summary>
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b)));
-
-        /// <summary>Linear blend from a to b; t is clamped to 0..1.</summary>
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-            {
-                return target;
-            }
-            return current + Sign(target - current) * maxDelta;
-        }
     }
 
     public struct Color
@@ -274,12 +216,7 @@ namespace UnityEngine
         {
         }
 
-        public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
-        public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color yellow => new Color(1f, 0.92f, 0.016f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
     }
 
     /// <summary>An axis-aligned box given by its center and full size.</summary>

@@ -67,14 +67,6 @@ namespace UnityEngine
 
         public Vector4 GetVector(string name) => _vectors.TryGetValue(name, out Vector4 value) ? value : Vector4.zero;
 
-        public void SetColor(string name, Color value) => _vectors[name] = new Vector4(value.r, value.g, value.b, value.a);
-
-        public Color GetColor(string name)
-        {
-            Vector4 value = GetVector(name);
-            return new Color(value.x, value.y, value.z, value.w);
-        }
-
         internal override Object CloneForInstantiate()
         {
             var copy = (Material)base.CloneForInstantiate();

@@ -287,10 +287,6 @@ namespace UnityEngine
             set => _localRotation = value;
         }
 
-        public int childCount => _children.Count;
-
-        public Transform GetChild(int index) => _children[index];
-
         /// <summary>Walks a snapshot of the children, so reparenting during the loop is safe.</summary>
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
     }
@@ -334,8 +330,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
 
         internal override Object CloneForInstantiate()
         {

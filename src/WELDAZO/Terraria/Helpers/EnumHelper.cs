@@ -10,15 +10,7 @@ namespace WELDAZO.Terraria.Helpers
     {
         public static bool IsAir(TileData tile, ChunkletLayer layer)
         {
-            switch (layer)
-            {
-                case ChunkletLayer.Main:
-                    return tile.TileId == ItemId.Air;
-                case ChunkletLayer.Wall:
-                    return tile.WallId == ItemId.Air;
-                default:
-                    return !tile.ContainsLiquid;
-            }
+            return (layer == ChunkletLayer.Wall ? tile.WallId : tile.TileId) == ItemId.Air;
         }
 
         /// <summary>

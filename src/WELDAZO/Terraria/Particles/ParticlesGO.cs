@@ -12,9 +12,13 @@ namespace WELDAZO.Terraria.Particles
             gameObject.SetActive(isActive);
         }
 
+        /// <summary>
+        /// Gives the particles back to the pool.
+        /// </summary>
         public void Dispose()
         {
             SetActive(false);
+            transform.SetParent(null, false);
         }
     }
 }

@@ -13,6 +13,7 @@ namespace WELDAZO.Terraria.ServiceLocator
     {
         private readonly Stack<MeshData> _meshDatas = new Stack<MeshData>();
         private readonly List<ExplodingCorpseController> _corpses = new List<ExplodingCorpseController>();
+        private readonly List<ParticlesGO> _particles = new List<ParticlesGO>();
 
         /// <summary>
         /// The corpse controllers made so far; one that has finished exploding is handed out again.
@@ -46,9 +47,18 @@ namespace WELDAZO.Terraria.ServiceLocator
             return corpse;
         }
 
+        /// <summary>
+        /// Particles of that type that were disposed (made inactive) are handed out again.
+        /// </summary>
         public ParticlesGO GetParticles(ParticleType type)
         {
-            return new GameObject(type.ToString()).AddComponent<ParticlesGO>();
+            ParticlesGO particles = _particles.Find(free => free.name == type.ToString() && !free.gameObject.activeSelf);
+            if (particles == null)
+            {
+                particles = new GameObject(type.ToString()).AddComponent<ParticlesGO>();
+                _particles.Add(particles);
+            }
+            return particles;
         }
     }
 }

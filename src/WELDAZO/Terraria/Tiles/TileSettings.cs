@@ -12,7 +12,7 @@ namespace WELDAZO.Terraria.Tiles
 
         private static readonly Dictionary<ItemId, TileSettings> Table = new Dictionary<ItemId, TileSettings>
         {
-            //                                         collider ignoreLava submesh             multiple transparent bigEntity
+            // isCollider, isIgnoreLava, submesh, multipleTiles, isTransparent, isBigTileEntity
             { ItemId.Air, new TileSettings(false, false, Submesh.NonColliders, false, true, false) },
             { ItemId.Void, new TileSettings(true, true, Submesh.MainTiles, false, false, false) },
             { ItemId.Dirt, new TileSettings(true, false, Submesh.MainTiles, true, false, false) },
