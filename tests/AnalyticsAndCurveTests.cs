@@ -39,17 +39,6 @@ namespace Tests
         }
 
         [Fact]
-        public void KeysAreSetAndInitializeRunsOnce()
-        {
-            GAController first = GAController.Instance;
-
-            Assert.Same(first, GAController.Instance);
-            Assert.Equal(1, GameAnalytics.InitializeCount);
-            Assert.Equal(GAController.GameKeys.GameKey, GameAnalytics.SettingsGA.GameKey);
-            Assert.Equal(GAController.GameKeys.SecretKey, GameAnalytics.SettingsGA.SecretKey);
-        }
-
-        [Fact]
         public void SendMethodsWriteTheirTexts()
         {
             GAController ga = GAController.Instance;

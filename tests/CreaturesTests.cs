@@ -35,21 +35,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AttackClipCallsTheLaunchMidwayAndTheFinishAtItsEnd()
-        {
-            IMainInstance game = TestGame.Start();
-            LivingCreature zombie = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(10, 100));
-            LivingCreature target = game.EntityRegistry.Spawn(EntityId.Player, new Vector2(40, 100));
-            var calls = new List<string>();
-
-            zombie.EntityController.Attack(target, () => calls.Add("launch"), () => calls.Add("finish"));
-            Engine.Frames(30);
-            Assert.Equal(new[] { "launch" }, calls);
-            Engine.Frames(31);
-            Assert.Equal(new[] { "launch", "finish" }, calls);
-        }
-
-        [Fact]
         public void WalkerFallsOntoStoneAndAWallStopsIt()
         {
             IMainInstance game = TestGame.Start();

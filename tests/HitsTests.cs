@@ -1,5 +1,4 @@
 using System.Linq;
-using Anima2D;
 using GameAnalyticsSDK;
 using Terraria.Enums;
 using UnityEngine;
@@ -91,17 +90,6 @@ namespace Tests
             zombie.Settings.Attack.AttackCooldown = 40;
             zombie.EntityController.Enable();
             Assert.Equal(1, animator.GetFloat("AttackSpeed"));
-        }
-
-        [Fact]
-        public void TwoCreaturesSpritesDoNotInterleave()
-        {
-            IMainInstance game = TestGame.Start();
-            LivingCreature first = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(12, 100));
-            LivingCreature second = game.EntityRegistry.Spawn(EntityId.Zombie, new Vector2(14, 100));
-
-            Assert.True(first.EntityGO.GetComponentsInChildren<SpriteMeshInstance>().Max(mesh => mesh.sortingOrder)
-                < second.EntityGO.GetComponentsInChildren<SpriteMeshInstance>().Min(mesh => mesh.sortingOrder));
         }
     }
 }

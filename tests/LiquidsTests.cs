@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Terraria.Enums;
 using UnityEngine;
 using Utilities;
@@ -26,6 +27,8 @@ namespace Tests
             }
             Pour(world, 21, 1, LiquidType.Water);
             Pour(world, 21, 2, LiquidType.Water);
+            var reported = new HashSet<Vector2i>();
+            world.LiquidTileChanged += (chunk, positions, oldBlocks, newBlocks, layers) => reported.UnionWith(positions);
 
             Engine.Frames(600);
 
@@ -33,6 +36,7 @@ namespace Tests
             {
                 Assert.Equal("W64", Show(world, x, 0));
                 Assert.Equal(".", Show(world, x, 1));
+                Assert.Contains(new Vector2i(x, 0), reported);
             }
         }
 

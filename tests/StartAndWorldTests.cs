@@ -13,14 +13,28 @@ namespace Tests
     public class StartAndWorldTests
     {
         [Fact]
-        public void StartMakesOneInstanceAndTicksTwentyTimesASecond()
+        public void StartMakesOneInstanceTicksTwentyTimesASecondAndLeavesWithTheScene()
         {
-            IMainInstance game = TestGame.Start();
+            Engine.Reset();
+            var scene = new GameObject("Game");
+            scene.AddComponent<GameStart>();
+            IMainInstance game = Main.Instance;
             Main.CreateMainGame();
 
             Assert.Same(game, Main.Instance);
             Engine.Frames(120);
             Assert.Equal(40, game.UnityEvents.Time);
+
+            bool ejected = false;
+            game.GameEjected += () => ejected = true;
+            Object.Destroy(scene);
+            Assert.True(ejected);
+            Assert.Null(Main.Instance);
+
+            new GameObject("Game").AddComponent<GameStart>();
+            Assert.NotSame(game, Main.Instance);
+            Engine.Frames(60);
+            Assert.Equal(20, Main.Instance.UnityEvents.Time);
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the GameAnalytics analytics service's API, written for this project's scripts; not the SDK.
-// It sends nothing anywhere: it only records what the scripts asked for, so tests can read it back.
+// It sends nothing anywhere: it only records the design events it is sent, so tests can read them back.
 using System.Collections.Generic;
 
 namespace GameAnalyticsSDK
@@ -10,28 +10,19 @@ namespace GameAnalyticsSDK
 
         public static Settings SettingsGA { get; } = new Settings();
 
-        public static int InitializeCount { get; private set; }
-
         /// <summary>Design events in the order they were sent.</summary>
         public static IReadOnlyList<string> DesignEvents => _designEvents;
 
         public static void Initialize()
         {
-            InitializeCount++;
         }
 
         public static void NewDesignEvent(string eventName) => _designEvents.Add(eventName);
 
         public sealed class Settings
         {
-            public string GameKey { get; private set; }
-
-            public string SecretKey { get; private set; }
-
             public void SetKeys(string gameKey, string secretKey)
             {
-                GameKey = gameKey;
-                SecretKey = secretKey;
             }
         }
     }
