@@ -25,6 +25,5 @@ namespace Utilities
         public bool Equals(Vector2i other) => this == other;
         public override bool Equals(object obj) => obj is Vector2i other && this == other;
         public override int GetHashCode() => x * 73856093 ^ y * 19349663;
-        public override string ToString() => $"({x}, {y})";
     }
 }

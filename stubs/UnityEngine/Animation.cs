@@ -22,7 +22,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetBool(string name, bool value) => _bools[name] = value;
-        public bool GetBool(string name) => _bools.TryGetValue(name, out bool value) && value;
         public void SetFloat(string name, float value) => _floats[name] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
 
@@ -106,10 +105,6 @@ namespace UnityEngine
     {
         private AnimationEvent[] _events = new AnimationEvent[0];
 
-        public AnimationClip()
-        {
-        }
-
         public AnimationClip(string name, float length, params AnimationEvent[] events)
         {
             this.name = name;
@@ -130,10 +125,6 @@ namespace UnityEngine
     /// <summary>Calls the parameterless method functionName when the clip passes time (seconds).</summary>
     public class AnimationEvent
     {
-        public AnimationEvent()
-        {
-        }
-
         public AnimationEvent(string functionName, float time)
         {
             this.functionName = functionName;

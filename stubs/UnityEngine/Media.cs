@@ -29,8 +29,6 @@ namespace UnityEngine
             _stopAt = Engine.Now + (clip?.length ?? 0f);
         }
 
-        public void Stop() => isPlaying = false;
-
         internal void Step(double now)
         {
             if (isPlaying && now >= _stopAt)
@@ -64,8 +62,6 @@ namespace UnityEngine
         }
 
         public void SetVector(string name, Vector4 value) => _vectors[name] = value;
-
-        public Vector4 GetVector(string name) => _vectors.TryGetValue(name, out Vector4 value) ? value : Vector4.zero;
 
         internal override Object CloneForInstantiate()
         {
@@ -105,8 +101,6 @@ namespace UnityEngine
             get => (Color[])_colors.Clone();
             set => _colors = value == null ? new Color[0] : (Color[])value.Clone();
         }
-
-        public int vertexCount => _vertices.Length;
 
         /// <summary>Setting it adds empty triangle lists or drops the last ones.</summary>
         public int subMeshCount

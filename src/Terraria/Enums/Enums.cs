@@ -16,26 +16,19 @@ namespace Terraria.Enums
 
     public enum MoveDirection : byte
     {
-        Undefined,
-        Left,
-        Right
+        Undefined
     }
 
     public enum BrickStyle : byte
     {
-        Full,
-        HalfBrick,
-        SlopeLeft,
-        SlopeRight
+        Full
     }
 
     public enum DamageType
     {
         Ray,
         Melee,
-        Projectile,
-        Fall,
-        Lava
+        Projectile
     }
 
     public enum BuffId

@@ -12,8 +12,6 @@ namespace WELDAZO.Terraria.Items
         public int BuyPrice;
         public float Damage;
         public ItemProperties Properties = new ItemProperties();
-
-        public override string ToString() => Name ?? ItemId.ToString();
     }
 
     public class ItemProperties

@@ -2,7 +2,6 @@ namespace WELDAZO.Terraria.Loot
 {
     public enum LootType
     {
-        Common,
-        Rare
+        Common
     }
 }

@@ -19,7 +19,6 @@ namespace WELDAZO.Terraria.Tiles
         /// </summary>
         public byte Depth;
         public LiquidType LiquidType;
-        public MoveDirection Direction;
         public BrickStyle BrickStyle;
         public byte LiquidDecorId;
 
@@ -33,7 +32,6 @@ namespace WELDAZO.Terraria.Tiles
             WallDecorId = wallDecorId;
             Depth = depth;
             LiquidType = liquidType;
-            Direction = direction;
             BrickStyle = brickStyle;
             LiquidDecorId = liquidDecorId;
         }
@@ -65,11 +63,6 @@ namespace WELDAZO.Terraria.Tiles
                     LiquidDecorId = decorId;
                     break;
             }
-        }
-
-        public override string ToString()
-        {
-            return ContainsLiquid ? $"{TileId}/{WallId}/{LiquidType}:{Depth}" : $"{TileId}/{WallId}";
         }
     }
 }
