@@ -6,13 +6,12 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// Holds parameters. A trigger naming one of the controller's clips (ignoring case) plays that clip
+    /// Holds float parameters. A trigger naming one of the controller's clips (ignoring case) plays that clip
     /// from the start; the Engine steps it each frame and fires its events on this GameObject's scripts.
     /// Playback rate is deltaTime * the "AttackSpeed" float (when that was set above 0).
     /// </summary>
     public class Animator : Behaviour
     {
-        private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         private Dictionary<string, float> _floats = new Dictionary<string, float>();
         private List<string> _pendingTriggers = new List<string>();
         private AnimationClip _playing;
@@ -21,7 +20,11 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public void SetBool(string name, bool value) => _bools[name] = value;
+        /// <summary>No clip here depends on a bool, so it is not kept.</summary>
+        public void SetBool(string name, bool value)
+        {
+        }
+
         public void SetFloat(string name, float value) => _floats[name] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
 
@@ -83,7 +86,6 @@ namespace UnityEngine
         internal override Object CloneForInstantiate()
         {
             var copy = (Animator)base.CloneForInstantiate();
-            copy._bools = new Dictionary<string, bool>(_bools);
             copy._floats = new Dictionary<string, float>(_floats);
             copy._pendingTriggers = new List<string>();
             copy._playing = null;

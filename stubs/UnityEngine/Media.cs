@@ -45,11 +45,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A bag of named vector properties; colours are stored as vectors (r, g, b, a).</summary>
+    /// <summary>Draws nothing, so the vector properties it is given are not kept.</summary>
     public class Material : Object
     {
-        private Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
-
         /// <summary>A blank material with no properties.</summary>
         public Material()
         {
@@ -58,16 +56,10 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            _vectors = new Dictionary<string, Vector4>(source._vectors);
         }
 
-        public void SetVector(string name, Vector4 value) => _vectors[name] = value;
-
-        internal override Object CloneForInstantiate()
+        public void SetVector(string name, Vector4 value)
         {
-            var copy = (Material)base.CloneForInstantiate();
-            copy._vectors = new Dictionary<string, Vector4>(_vectors);
-            return copy;
         }
     }
 
