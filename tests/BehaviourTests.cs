@@ -40,6 +40,10 @@ namespace Tests
             Assert.IsType<RoamCreatureAction>(behindWall.ActiveAction);
             Assert.IsType<RoamCreatureAction>(far.ActiveAction);
             Assert.IsType<ChaseMeleeCreatureAction>(inSight.ActiveAction);
+
+            // A target narrower than one step, in the open: the steps pass it by.
+            Bounds narrow = new Bounds(inSight.EntityController.EntityGoPosition + new Vector3(3.5f, 0), new Vector3(0.5f, 0.5f));
+            Assert.True(inSight.EntityController.CanReachTarget(narrow));
         }
 
         [Fact]

@@ -30,11 +30,17 @@ namespace Tests
             Assert.True(zombie.TrPosition.x > 12.5f);
             Assert.Equal(50f / 60, zombie.EntityGO.GetComponentsInChildren<HealthbarViewer>()[0].Fill, 4);
 
+            zombie.AttackBehaviour.Attack(zombie, player);
             zombie.Hit(player, null, 50, DamageType.Melee, new Vector2(1, 0), 1);
             zombie.Hit(player, null, 50, DamageType.Melee, new Vector2(1, 0), 1);
             ExplodingCorpseController corpse = game.PoolManager.Corpses.Single();
             float start = corpse.Pieces[2].x;
+            Transform arm = zombie.EntityGO.GetComponentsInChildren<ArmController>(true)[0].transform;
+            float armAngle = arm.localRotation.z;
+            player.TrPosition = new Vector2(zombie.TrPosition.x, 110);
             Engine.Frames(30);
+            Assert.False(zombie.EntityController.MovementController.Enabled);
+            Assert.Equal(armAngle, arm.localRotation.z);
             Assert.Equal(2, game.FloatingTextManager.Texts.Count);
             Assert.False(zombie.EntityGO.isActiveAndEnabled);
             Assert.Equal(3, corpse.Pieces.Count);

@@ -88,6 +88,21 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ClearUnusedKeepsTheLiquidAndTheCellsBesideIt()
+        {
+            IMainInstance game = TestGame.Start();
+            Pour(game.World, 60, 0, LiquidType.Water);
+            var repository = new LiquidCellRepository(new WorldAccessor(game));
+            repository.UpdateWaterByUser(60, 0);
+            repository.GetNeighbor(61, 0);
+            repository.GetNeighbor(63, 0);
+
+            repository.ClearUnused();
+
+            Assert.Equal(2, repository.Count);
+        }
+
         /// <summary>
         /// Lava at (80, 0), or (80, 1) when the water is below it; the water (dx, dy) from it; stone at
         /// their free sides, so neither can flow away.

@@ -110,6 +110,17 @@ namespace Terraria.Entities
    IsWalking = false;
   }
 
+  /// <summary>
+  /// The material copied in Awake belongs to this creature alone, so it goes with it.
+  /// </summary>
+  void OnDestroy()
+  {
+   if (Application.isPlaying && _spriteMeshes.Count > 0)
+   {
+    Destroy(_spriteMeshes[0].sharedMaterial);
+   }
+  }
+
   public void InitHealthbar(ILivingCreatureStatsController statsController)
   {
    if (_healthbarViewer != null)

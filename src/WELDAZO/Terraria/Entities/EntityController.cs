@@ -97,6 +97,8 @@ namespace WELDAZO.Terraria.Entities
   /// </summary>
   public virtual void Disable()
   {
+   // A running knockback would turn movement back on when it ends.
+   _knockbackTask?.Stop();
    MovementController.Enabled = false;
    WalkAnimationSpeedFactor = 0;
    MainInstance.World.TileChanged -= OnTileChanged;
@@ -254,6 +256,8 @@ namespace WELDAZO.Terraria.Entities
    {
     _entityGo.PlayDeath(hitDirection);
    }
+   // The launch event that stops the arms' tracking never comes on a dead creature.
+   _attackTask?.Stop();
    FallAfterSpawn = false;
    MovementController.Reset();
   }
@@ -363,7 +367,7 @@ namespace WELDAZO.Terraria.Entities
    force -= force * Entity.MovementBaseData.KnockbackResistance;
    float t = 0.5f;
    float v0 = 2 * force / t;
-   float acceleration = 2 * force / t * t;
+   float acceleration = 2 * force / (t * t);
 
    // Normal movement is paused while the knockback pushes the creature, and turned back on when
    // the loop ends.
@@ -404,11 +408,13 @@ namespace WELDAZO.Terraria.Entities
    Vector3 goPos = EntityGoPosition;
 
    // Steps one unit at a time along the line. This returns false at the first collider tile and
-   // true once a step lands inside the target.
+   // true once a step lands inside the target or comes within one unit of its center.
    Vector3 dir = (target.center - goPos).normalized;
-   while (!target.Contains(goPos))
+   float distance = (target.center - goPos).magnitude;
+   while (!target.Contains(goPos) && distance >= 1)
    {
     goPos += dir;
+    distance -= 1;
     if (MainInstance.World.GetTileData(goPos.ToV2i()).TileSettings(ChunkletLayer.Main).IsCollider)
     {
      return false;

@@ -243,7 +243,7 @@ namespace WELDAZO.Terraria.Liquids
                     }
                     else
                     {
-                        var up = wp + Vector2i.Down;
+                        var up = wp + Vector2i.Up;
                         if (Container.World.GetTileData(up).ContainsWater())
                         {
                             var d = Container.World.GetTileDataPosition(up);

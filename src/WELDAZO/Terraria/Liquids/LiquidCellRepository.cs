@@ -43,8 +43,8 @@ namespace WELDAZO.Terraria.Liquids
             return cell ?? GetWaterCellState(x, y, _accessor.GetWaterCell(x, y));
         }
         /// <summary>
-        /// Positions are queued before any are yielded, so callers such as ClearUnused can remove
-        /// entries from the dictionary while they iterate.
+        /// Positions are queued before any are yielded, so callers such as Tick can add entries to
+        /// the dictionary while they iterate.
         /// </summary>
         public IEnumerable<Vector2i> GetWaters()
         {
@@ -128,12 +128,12 @@ namespace WELDAZO.Terraria.Liquids
                 };
         }
         /// <summary>
-        /// Drops liquid cells that have no liquid in themselves or in any tracked neighbour. Ground
-        /// and empty cells are never removed here.
+        /// Drops tracked cells that have no liquid in themselves or in any tracked neighbour, so only
+        /// the liquid and the cells beside it stay.
         /// </summary>
         public void ClearUnused()
         {
-            foreach (var pos in GetWaters())
+            foreach (var pos in new List<Vector2i>(_cells.Keys))
             {
                 if (HasConnectionToWater(pos.x, pos.y, out _))
                 {
