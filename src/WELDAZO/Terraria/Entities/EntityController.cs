@@ -11,7 +11,6 @@ using WELDAZO.Terraria.Entities.Movement;
 using WELDAZO.Terraria.Helpers;
 using WELDAZO.Terraria.ServiceLocator;
 using WELDAZO.Terraria.Tiles;
-using WELDAZO.Terraria.UI;
 using WELDAZO.Terraria.WorldDatas;
 using UnityEngine;
 using Utilities;
@@ -43,7 +42,7 @@ namespace WELDAZO.Terraria.Entities
   private Task _knockbackTask;
   private Task _attackTask;
 
-  private FloatingCombatText _hit_text;
+  private FloatingCombatText _hitText;
   private ILivingCreature _livingCreature;
 
   /// <summary>
@@ -105,9 +104,9 @@ namespace WELDAZO.Terraria.Entities
    MainInstance.World.LiquidTileChanged -= OnTileChanged;
   }
 
-  private void OnTileChanged(IChunk chunk, List<Vector2i> worldPostitons, List<TileData> oldDatas, List<TileData> newDatas, List<ChunkletLayer> layers)
+  private void OnTileChanged(IChunk chunk, List<Vector2i> worldPositions, List<TileData> oldDatas, List<TileData> newDatas, List<ChunkletLayer> layers)
   {
-   foreach (Vector2i worldPosition in worldPostitons)
+   foreach (Vector2i worldPosition in worldPositions)
    {
     // Stops at the first tile once the creature is dead and skips the remaining positions.
     if (!_livingCreature.StatsController.IsAlive)
@@ -126,7 +125,7 @@ namespace WELDAZO.Terraria.Entities
   {
   }
 
-  protected virtual void OnPositionChanged(Vector2 position, bool collided, Vector2i collissionPos)
+  protected virtual void OnPositionChanged(Vector2 position, bool collided, Vector2i collisionPos)
   {
 
    // Cobweb movement is reported only when the position really changed, meaning a squared distance
@@ -145,7 +144,7 @@ namespace WELDAZO.Terraria.Entities
 
    if (collided)
    {
-    Collided(collissionPos);
+    Collided(collisionPos);
    }
   }
 
@@ -196,8 +195,8 @@ namespace WELDAZO.Terraria.Entities
 
   private void HandleTextDisposed(FloatingCombatText text)
   {
-   _hit_text.Disposed -= HandleTextDisposed;
-   _hit_text = null;
+   _hitText.Disposed -= HandleTextDisposed;
+   _hitText = null;
   }
 
   public void VisualizeHit(ILivingCreature attacker, Vector2 hitDirection, float force, float damage, Vector3 position, Color color, DamageType type)
@@ -211,14 +210,14 @@ namespace WELDAZO.Terraria.Entities
    // of spawning a new text for each tick.
    if (type == DamageType.Ray)
    {
-    if (_hit_text == null)
+    if (_hitText == null)
     {
-     _hit_text = MainInstance.FloatingTextManager.ShowFloatingCombatText(((int)damage).ToString(), position, color);
-     _hit_text.Disposed += HandleTextDisposed;
+     _hitText = MainInstance.FloatingTextManager.ShowFloatingCombatText(((int)damage).ToString(), position, color);
+     _hitText.Disposed += HandleTextDisposed;
     }
     else
     {
-     _hit_text.UpdateDamageValue((int)damage);
+     _hitText.UpdateDamageValue((int)damage);
     }
    }
    else
@@ -262,7 +261,7 @@ namespace WELDAZO.Terraria.Entities
    MovementController.Reset();
   }
 
-  public virtual void Resurect()
+  public virtual void Resurrect()
   {
   }
 
@@ -373,11 +372,11 @@ namespace WELDAZO.Terraria.Entities
    // the loop ends.
    MovementController.Enabled = false;
    t = 0.5f;
-   int itemsCount = 15;
-   IEffectManager effectManager = ((ILivingCreature)Entity).EffectManager;
+   int framesLeft = 15;
+   IEffectManager effectManager = _livingCreature.EffectManager;
    bool isUmbrella = effectManager != null && effectManager.IsUmbrella;
    // Ends after half a second or after 15 frames, whichever comes first.
-   while (t > 0 && itemsCount > 0)
+   while (t > 0 && framesLeft > 0)
    {
     Vector2 propulsion = Vector2.zero;
 
@@ -396,7 +395,7 @@ namespace WELDAZO.Terraria.Entities
     yield return null;
     v0 -= Time.deltaTime * acceleration;
     t -= Time.deltaTime;
-    itemsCount--;
+    framesLeft--;
    }
 
    MovementController.Enabled = true;
