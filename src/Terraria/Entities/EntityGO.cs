@@ -68,7 +68,7 @@ namespace Terraria.Entities
   /// </summary>
   private static int _currentOrder = 0;
 
-  private float _xVal = 1;
+  private float _faceDirection = 1;
 
   protected virtual void Awake()
   {
@@ -81,9 +81,9 @@ namespace Terraria.Entities
    {
     MakeMaterialsUnique();
 
-    foreach (Anima2D.SpriteMeshInstance t in _spriteMeshes)
+    foreach (Anima2D.SpriteMeshInstance spriteMesh in _spriteMeshes)
     {
-     t.sortingOrder += _currentOrder;
+     spriteMesh.sortingOrder += _currentOrder;
     }
 
     _currentOrder += _spriteMeshes.Count;
@@ -164,19 +164,19 @@ namespace Terraria.Entities
   {
    // Returns early when the sign matches the current facing. Unity's Mathf.Sign returns 1 for 0,
    // so a zero value facing right does nothing.
-   if (Mathf.Sign(xValue) == Mathf.Sign(_xVal))
+   if (Mathf.Sign(xValue) == Mathf.Sign(_faceDirection))
    {
     return;
    }
 
    if (xValue == 0)
    {
-    xValue = _xVal;
+    xValue = _faceDirection;
    }
 
    if (xValue > 0)
    {
-    _xVal = xValue;
+    _faceDirection = xValue;
     if (_spriteRenderer.transform.localScale.x < 0)
     {
      _spriteRenderer.transform.localScale = new Vector3(_spriteRenderer.transform.localScale.x * -1, _spriteRenderer.transform.localScale.y, 1);
@@ -184,7 +184,7 @@ namespace Terraria.Entities
    }
    else if (xValue < 0)
    {
-    _xVal = xValue;
+    _faceDirection = xValue;
     if (_spriteRenderer.transform.localScale.x > 0)
     {
      _spriteRenderer.transform.localScale = new Vector3(_spriteRenderer.transform.localScale.x * -1, _spriteRenderer.transform.localScale.y, 1);
@@ -268,7 +268,7 @@ namespace Terraria.Entities
    switch (buffId)
    {
     case BuffId.OnFire:
-     particles = WELDAZO.Terraria.ServiceLocator.Main.Instance.PoolManager.GetParticles(WELDAZO.Terraria.Client.Particles.ParticleType.OnFire);
+     particles = Main.Instance.PoolManager.GetParticles(ParticleType.OnFire);
      break;
    }
    if (particles == null)
@@ -347,8 +347,7 @@ namespace Terraria.Entities
    {
     if (spriteMesh != null)
     {
-     Material mat = spriteMesh.sharedMaterial;
-     if (mat != null)
+     if (spriteMesh.sharedMaterial != null)
      {
       spriteMesh.sharedMaterial = sharedMaterial;
      }
