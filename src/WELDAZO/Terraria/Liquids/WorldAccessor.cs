@@ -54,8 +54,8 @@ namespace WELDAZO.Terraria.Liquids
         {
             // Scales a 0..128 depth to 0..10000; 64 becomes 64 * 10000 / 128 = 5000 with integer
             // division.
-            if (tileData.ContainsWater()) return new LiquidCell(x, y, tileData.Depth * 10000 / 128, 0, false, false);
-            if (tileData.ContainsLava()) return new LiquidCell(x, y, 0, tileData.Depth * 10000 / 128, false, false);
+            if (tileData.ContainsWater()) return new LiquidCell(x, y, tileData.Depth * 10000 / TileData.FullDepth, 0, false, false);
+            if (tileData.ContainsLava()) return new LiquidCell(x, y, 0, tileData.Depth * 10000 / TileData.FullDepth, false, false);
             // Solid tiles become ground cells that hold no liquid. Only obsidian ore also carries
             // the obsidian flag.
             return tileData.TileSettings(ChunkletLayer.Main).IsCollider
@@ -80,12 +80,12 @@ namespace WELDAZO.Terraria.Liquids
                 var currentTile = tileDataPosition.Chunk.GetTile(tileDataPosition.InChunkPos);
 
                 // Lava wins. Any lava forces water to zero, so a cell never holds both.
-                var lavaDepth = Mathf.Clamp(Mathf.RoundToInt(cell.Lava * 128 * 1f / 10000f), 0, 128);
+                var lavaDepth = Mathf.Clamp(Mathf.RoundToInt(cell.Lava * TileData.FullDepth / 10000f), 0, TileData.FullDepth);
                 var waterDepth = lavaDepth > 0
                     ? 0
-                    : Mathf.Clamp(Mathf.RoundToInt((cell.Water > 0 && cell.Water < 78 ? 78 : cell.Water) * 128 * 1f / 10000f), 0, 128);
+                    : Mathf.Clamp(Mathf.RoundToInt((cell.Water > 0 && cell.Water < 78 ? 78 : cell.Water) * TileData.FullDepth / 10000f), 0, TileData.FullDepth);
 
-                var @isDifferent = GetWaterDepth(currentTile) != waterDepth
+                var isDifferent = GetWaterDepth(currentTile) != waterDepth
                                    || GetLavaDepth(currentTile) != lavaDepth
                                    || currentTile.TileSettings(ChunkletLayer.Main).IsCollider != cell.IsGround
                                    || (currentTile.TileId == ItemId.ObsidianOre) != cell.IsObsidian;
@@ -93,7 +93,7 @@ namespace WELDAZO.Terraria.Liquids
                 var tileSettings = currentTile.TileSettings(ChunkletLayer.Main);
 
                 // Solid tiles are never rewritten here, even when the cell differs.
-                if (@isDifferent && !tileSettings.IsCollider) // water becomes obsidian and replaces the tile
+                if (isDifferent && !tileSettings.IsCollider) // water becomes obsidian and replaces the tile
                 {
                     if (cell.IsObsidian)
                     {
@@ -185,23 +185,23 @@ namespace WELDAZO.Terraria.Liquids
         /// </summary>
         private bool UpdateBlock(IChunk chunk, Vector2i worldPos, TileData oldBlock, TileData newBlock)
         {
-            var oldLiquid8 = GetLavaDepth(oldBlock);
-            var oldWater8 = GetWaterDepth(oldBlock);
+            var oldLavaDepth = GetLavaDepth(oldBlock);
+            var oldWaterDepth = GetWaterDepth(oldBlock);
 
-            var newLiquid8 = GetLavaDepth(newBlock);
-            var newWater8 = GetWaterDepth(newBlock);
+            var newLavaDepth = GetLavaDepth(newBlock);
+            var newWaterDepth = GetWaterDepth(newBlock);
 
-            var oldLiquid = Mathf.Clamp(Mathf.RoundToInt(oldLiquid8 * 16 * 1f / 128f), 0, 16);
-            var oldWater = Mathf.Clamp(Mathf.RoundToInt(oldWater8 * 16 * 1f / 128f), 0, 16);
+            var oldLava = Mathf.Clamp(Mathf.RoundToInt(oldLavaDepth * 16f / TileData.FullDepth), 0, 16);
+            var oldWater = Mathf.Clamp(Mathf.RoundToInt(oldWaterDepth * 16f / TileData.FullDepth), 0, 16);
 
-            var newLiquid = Mathf.Clamp(Mathf.RoundToInt(newLiquid8 * 16 * 1f / 128f), 0, 16);
-            var newWater = Mathf.Clamp(Mathf.RoundToInt(newWater8 * 16 * 1f / 128f), 0, 16);
+            var newLava = Mathf.Clamp(Mathf.RoundToInt(newLavaDepth * 16f / TileData.FullDepth), 0, 16);
+            var newWater = Mathf.Clamp(Mathf.RoundToInt(newWaterDepth * 16f / TileData.FullDepth), 0, 16);
 
-            var depthChanged = oldLiquid != newLiquid || oldWater != newWater;
-            var liquidTypeChanged = oldLiquid8 > 0 && newLiquid8 == 0 || oldLiquid8 == 0 && newLiquid8 > 0;
-            var waterTypeChanged = oldWater8 > 0 && newWater8 == 0 || oldWater8 == 0 && newWater8 > 0;
+            var depthChanged = oldLava != newLava || oldWater != newWater;
+            var lavaTypeChanged = oldLavaDepth > 0 && newLavaDepth == 0 || oldLavaDepth == 0 && newLavaDepth > 0;
+            var waterTypeChanged = oldWaterDepth > 0 && newWaterDepth == 0 || oldWaterDepth == 0 && newWaterDepth > 0;
 
-            if (depthChanged || liquidTypeChanged || waterTypeChanged)
+            if (depthChanged || lavaTypeChanged || waterTypeChanged)
             {
                 lock (Lock)
                 {
