@@ -41,19 +41,19 @@ namespace WELDAZO.Terraria.Mesh
             int offset = 0;
             Dictionary<ItemId, byte> masks = new Dictionary<ItemId, byte>(4);
             Vector2i worldChunkPos = chunk.WorldPos;
-            for (byte x = 0; x < 32; x++)
+            for (byte x = 0; x < Chunk.Width; x++)
             {
-                for (byte y = 0; y < 32; y++)
+                for (byte y = 0; y < Chunk.ChunkletSize; y++)
                 {
                     // Chunk rows run through all chunklets, so row y of chunklet n is chunk row y
                     // + n * 32. For example, y = 5 in chunklet 2 is chunk row 69.
-                    currentTile = chunk.GetTile(x, y + chunkletIndex * 32);
+                    currentTile = chunk.GetTile(x, y + chunkletIndex * Chunk.ChunkletSize);
                     LightDatas lightDatas = new LightDatas
                     {
-                        Current = chunk.GetLight(x, y + chunkletIndex * 32)
+                        Current = chunk.GetLight(x, y + chunkletIndex * Chunk.ChunkletSize)
                     };
                     int worldCoordX = worldChunkPos.x + x;
-                    int newY = y + chunkletIndex * 32;
+                    int newY = y + chunkletIndex * Chunk.ChunkletSize;
                     // Checkerboard parity that alternates which side draws a seam between two tile
                     // types. For example, (3, 5) gives 0 and (3, 6) gives 1, so the overlap is
                     // split evenly between neighbours.
@@ -86,52 +86,52 @@ namespace WELDAZO.Terraria.Mesh
                         ServiceLocator.Instance.World.GetLightData(new Vector2i(worldCoordX - 1, newY + 1));
 
                     //Preload neighbors for sake of speed
-                    TileData topTileSettings = BlockInRange(x, newY + 1) ? chunk.GetTile(x, newY + 1) : TileSet.Air;
-                    TileData bottomTileSettings = BlockInRange(x, newY - 1) ? chunk.GetTile(x, newY - 1) : TileSet.Air;
-                    TileData rightTileSettings = BlockInRange(x + 1, newY) ?
+                    TileData topTile = BlockInRange(x, newY + 1) ? chunk.GetTile(x, newY + 1) : TileSet.Air;
+                    TileData bottomTile = BlockInRange(x, newY - 1) ? chunk.GetTile(x, newY - 1) : TileSet.Air;
+                    TileData rightTile = BlockInRange(x + 1, newY) ?
                         chunk.GetTile(x + 1, newY) :
                         ServiceLocator.Instance.World.GetTileData(new Vector2i(worldCoordX + 1, newY));
-                    TileData leftTileSettings = BlockInRange(x - 1, newY) ?
+                    TileData leftTile = BlockInRange(x - 1, newY) ?
                     chunk.GetTile(x - 1, newY) :
                     ServiceLocator.Instance.World.GetTileData(new Vector2i(worldCoordX - 1, newY));
 
                     // The lower diagonals are Air whenever the cell directly below is out of
                     // range, even if the diagonal column lies inside the chunk.
-                    TileData leftBottomTileSettings = BlockInRange(x, newY - 1) ?
+                    TileData leftBottomTile = BlockInRange(x, newY - 1) ?
                         (BlockInRange(x - 1, newY - 1) ? chunk.GetTile(x - 1, newY - 1) : ServiceLocator.Instance.World.GetTileData(new Vector2i(worldCoordX - 1, newY - 1))) : TileSet.Air;
-                    TileData rightBottomTileSettings = BlockInRange(x, newY - 1) ?
+                    TileData rightBottomTile = BlockInRange(x, newY - 1) ?
                         (BlockInRange(x + 1, newY - 1) ? chunk.GetTile(x + 1, newY - 1) : ServiceLocator.Instance.World.GetTileData(new Vector2i(worldCoordX + 1, newY - 1))) : TileSet.Air;
 
                     TileSettings currentTileSettings = currentTile.TileSettings(ChunkletLayer.Main);
-                    TileSettings bottomTileSettingStyle = bottomTileSettings.TileSettings(ChunkletLayer.Main);
-                    TileSettings leftTileSettingStyle = leftTileSettings.TileSettings(ChunkletLayer.Main);
+                    TileSettings bottomTileSettings = bottomTile.TileSettings(ChunkletLayer.Main);
+                    TileSettings leftTileSettings = leftTile.TileSettings(ChunkletLayer.Main);
 
-                    if ((short)currentTile.TileId != 0)
+                    if (currentTile.TileId != ItemId.Air)
                     {
                         // The decor id is written back before the face is built, so the face and
                         // any later check of TileDecorId in this pass see the updated value.
-                        currentTile.UpdateDecorId(GetDecorForMainTile(currentTile, bottomTileSettings, leftTileSettings, topTileSettings, rightTileSettings, leftBottomTileSettings, rightBottomTileSettings), ChunkletLayer.Main);
+                        currentTile.UpdateDecorId(GetDecorForMainTile(currentTile, bottomTile, leftTile, topTile, rightTile, leftBottomTile, rightBottomTile), ChunkletLayer.Main);
                         meshData.BuildFace(x, y, currentTile, lightDatas, currentTile.TileSettings(ChunkletLayer.Main).Submesh, ChunkletLayer.Main, chunk, newY);
                         // A seam is drawn only between two different, non-grouped multi-tile types
                         // that both collide. Same-group tiles join without a mask.
                         if (
-                            (short)bottomTileSettings.TileId != 0 &&
-                            !EnumHelper.IsSameGroup(currentTile.TileId, bottomTileSettings.TileId) &&
+                            bottomTile.TileId != ItemId.Air &&
+                            !EnumHelper.IsSameGroup(currentTile.TileId, bottomTile.TileId) &&
                             currentTileSettings.MultipleTiles &&
-                            bottomTileSettingStyle.MultipleTiles &&
-                            bottomTileSettings.TileId != currentTile.TileId &&
+                            bottomTileSettings.MultipleTiles &&
+                            bottomTile.TileId != currentTile.TileId &&
                             currentTileSettings.Submesh != Submesh.NonColliders &&
-                             bottomTileSettingStyle.Submesh != Submesh.NonColliders
+                             bottomTileSettings.Submesh != Submesh.NonColliders
                             )
                         {
                             // The transparent tile always receives the opaque tile's edge,
                             // whatever the parity. When both or neither are transparent, parity
                             // decides, and a liquid-filled tile always takes the mask itself.
-                            if (currentTileSettings.IsTransparent && !bottomTileSettingStyle.IsTransparent)
+                            if (currentTileSettings.IsTransparent && !bottomTileSettings.IsTransparent)
                             {
-                                meshData.BuildFace(x, y, new TileData(bottomTileSettings.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                                meshData.BuildFace(x, y, new TileData(bottomTile.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                             }
-                            else if (!currentTileSettings.IsTransparent && bottomTileSettingStyle.IsTransparent)
+                            else if (!currentTileSettings.IsTransparent && bottomTileSettings.IsTransparent)
                             {
                                 // This writes into the cell below (y - 1, newY - 1), using the
                                 // current tile's id.
@@ -139,7 +139,7 @@ namespace WELDAZO.Terraria.Mesh
                             }
                             else if (offset == 0 || currentTile.ContainsLiquid)
                             {
-                                meshData.BuildFace(x, y, new TileData(bottomTileSettings.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                                meshData.BuildFace(x, y, new TileData(bottomTile.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                             }
                             else
                             {
@@ -149,29 +149,29 @@ namespace WELDAZO.Terraria.Mesh
 
                         // Bordering liquid on the left takes precedence over the tile-to-tile
                         // seam. A non-liquid multi-tile then spills its edge into the left cell.
-                        if (leftTileSettings.ContainsLiquid && !currentTile.ContainsLiquid && currentTileSettings.MultipleTiles)
+                        if (leftTile.ContainsLiquid && !currentTile.ContainsLiquid && currentTileSettings.MultipleTiles)
                         {
                             meshData.BuildFace(x - 1, y, new TileData(currentTile.TileId, 24), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                         }
-                        else if ((short)leftTileSettings.TileId != 0 &&
-                            !EnumHelper.IsSameGroup(currentTile.TileId, leftTileSettings.TileId) &&
+                        else if (leftTile.TileId != ItemId.Air &&
+                            !EnumHelper.IsSameGroup(currentTile.TileId, leftTile.TileId) &&
                             currentTileSettings.MultipleTiles &&
-                             leftTileSettingStyle.MultipleTiles &&
-                             leftTileSettings.TileId != currentTile.TileId &&
+                             leftTileSettings.MultipleTiles &&
+                             leftTile.TileId != currentTile.TileId &&
                              currentTileSettings.Submesh != Submesh.NonColliders &&
-                             leftTileSettingStyle.Submesh != Submesh.NonColliders)
+                             leftTileSettings.Submesh != Submesh.NonColliders)
                         {
-                            if (currentTileSettings.IsTransparent && !leftTileSettingStyle.IsTransparent)
+                            if (currentTileSettings.IsTransparent && !leftTileSettings.IsTransparent)
                             {
-                                meshData.BuildFace(x, y, new TileData(leftTileSettings.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                                meshData.BuildFace(x, y, new TileData(leftTile.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                             }
-                            else if (!currentTileSettings.IsTransparent && leftTileSettingStyle.IsTransparent)
+                            else if (!currentTileSettings.IsTransparent && leftTileSettings.IsTransparent)
                             {
                                 meshData.BuildFace(x - 1, y, new TileData(currentTile.TileId, 24), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                             }
                             else if (offset == 0 || currentTileSettings.IsTransparent)
                             {
-                                meshData.BuildFace(x, y, new TileData(leftTileSettings.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                                meshData.BuildFace(x, y, new TileData(leftTile.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                             }
                             else
                             {
@@ -185,26 +185,26 @@ namespace WELDAZO.Terraria.Mesh
                         // GetFallingLiquidHeight returns -1 as "not falling". In that case the
                         // tile's own Height is used. The same liquid directly above forces full
                         // height 1.
-                        float fallingLiquidHeight = GetFallingLiquidHeight(currentTile, topTileSettings, currentTile.LiquidType);
+                        float fallingLiquidHeight = GetFallingLiquidHeight(currentTile, topTile, currentTile.LiquidType);
                         float currentLiquidHeight = fallingLiquidHeight < 0 ? currentTile.Height : fallingLiquidHeight;
                         // A neighbour holding a different liquid, or none, takes the current
                         // height, so no slope is drawn toward it.
                         LiquidNeighbors liquidNeighbors = new LiquidNeighbors
                         {
-                            RightUp = IsLiquidSuit(currentTile.LiquidType, rightTileSettings) ? rightTileSettings.Height : currentLiquidHeight,
-                            LeftUp = IsLiquidSuit(currentTile.LiquidType, leftTileSettings) ? leftTileSettings.Height : currentLiquidHeight,
-                            IsDown = IsLiquidSuit(currentTile.LiquidType, bottomTileSettings)
+                            RightUp = IsLiquidSuit(currentTile.LiquidType, rightTile) ? rightTile.Height : currentLiquidHeight,
+                            LeftUp = IsLiquidSuit(currentTile.LiquidType, leftTile) ? leftTile.Height : currentLiquidHeight,
+                            IsDown = IsLiquidSuit(currentTile.LiquidType, bottomTile)
                         };
 
                         // A fresh source is fetched for each cell, so the decor set below never
                         // leaks into later cells.
                         TileData emptyLiquidSource = TileSet.GetEmptyLiquidSource(currentTile.LiquidType);
-                        if (!topTileSettings.ContainsLiquid)
+                        if (!topTile.ContainsLiquid)
                         {
                             // Decor 2 on the liquid layer is set only when nothing liquid is above
                             // and the surface is exposed: either the tile above does not collide,
                             // or this liquid is not full.
-                            if (!topTileSettings.TileSettings(ChunkletLayer.Main).IsCollider || currentTile.Height < 1)
+                            if (!topTile.TileSettings(ChunkletLayer.Main).IsCollider || currentTile.Height < 1)
                             {
                                 emptyLiquidSource.UpdateDecorId(2, ChunkletLayer.Liquid);
                             }
@@ -213,36 +213,36 @@ namespace WELDAZO.Terraria.Mesh
                         meshData.BuildFaceLiquid(x, y, emptyLiquidSource, lightDatas, Submesh.Water, currentLiquidHeight, liquidNeighbors);
                         // A multi-tile beside or below the liquid lays its edge over the liquid
                         // face, so the liquid does not cut square into the block.
-                        if (!leftTileSettings.ContainsLiquid && leftTileSettings.TileSettings(ChunkletLayer.Main).MultipleTiles)
+                        if (!leftTile.ContainsLiquid && leftTile.TileSettings(ChunkletLayer.Main).MultipleTiles)
                         {
-                            meshData.BuildFace(x, y, new TileData(leftTileSettings.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                            meshData.BuildFace(x, y, new TileData(leftTile.TileId, 22), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                         }
 
-                        if (!bottomTileSettings.ContainsLiquid && bottomTileSettings.TileSettings(ChunkletLayer.Main).MultipleTiles)
+                        if (!bottomTile.ContainsLiquid && bottomTile.TileSettings(ChunkletLayer.Main).MultipleTiles)
                         {
-                            meshData.BuildFace(x, y, new TileData(bottomTileSettings.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
+                            meshData.BuildFace(x, y, new TileData(bottomTile.TileId, 21), lightDatas, Submesh.Mask, ChunkletLayer.Main, chunk, newY);
                         }
                     }
 
                     // Walls are drawn where the tile lets them show. That is: no tile, a
                     // transparent tile, or a multi-tile whose decor id is nonzero.
-                    if ((short)currentTile.TileId == 0 ||
+                    if (currentTile.TileId == ItemId.Air ||
                         currentTile.TileSettings(ChunkletLayer.Main).IsTransparent ||
                         currentTile.TileSettings(ChunkletLayer.Main).MultipleTiles && currentTile.TileDecorId != 0)
                     {
-                        if ((short)currentTile.WallId != 0)
+                        if (currentTile.WallId != ItemId.Air)
                         {
                             meshData.BuildFace(x, y, currentTile, lightDatas, Submesh.Wall, ChunkletLayer.Wall, chunk, newY);
                         }
-                        else if (!EnumHelper.IsAir(bottomTileSettings, ChunkletLayer.Wall) ||
-                                !EnumHelper.IsAir(leftTileSettings, ChunkletLayer.Wall) ||
-                                !EnumHelper.IsAir(topTileSettings, ChunkletLayer.Wall) ||
-                                !EnumHelper.IsAir(rightTileSettings, ChunkletLayer.Wall))
+                        else if (!EnumHelper.IsAir(bottomTile, ChunkletLayer.Wall) ||
+                                !EnumHelper.IsAir(leftTile, ChunkletLayer.Wall) ||
+                                !EnumHelper.IsAir(topTile, ChunkletLayer.Wall) ||
+                                !EnumHelper.IsAir(rightTile, ChunkletLayer.Wall))
                         {
                             // The dictionary is shared across all cells, so it must be cleared
                             // before each use.
                             masks.Clear();
-                            ApplyWallMask(bottomTileSettings, leftTileSettings, topTileSettings, rightTileSettings, ref masks);
+                            ApplyWallMask(bottomTile, leftTile, topTile, rightTile, ref masks);
                             if (masks != null && masks.Count > 0)
                             {
                                 foreach (var mask in masks)
@@ -304,7 +304,7 @@ namespace WELDAZO.Terraria.Mesh
                 // A side counts as open when it is air, or when it holds a different non-colliding
                 // tile. Doors, stalactites, torches, platforms and liquid are excluded from this
                 // as the checks show.
-                if ((short)bottom.TileId == 0 ||
+                if (bottom.TileId == ItemId.Air ||
                     (bottom.TileSettings(ChunkletLayer.Main).Submesh == Submesh.NonColliders && tile.TileId != bottom.TileId && !EnumHelper.IsDoor(bottom.TileId) && !EnumHelper.IsStalactite(bottom.TileId)))
                 {
                     Helper.SetBit(ref decor, (byte)BlockStyle.Bottom, true);
@@ -334,19 +334,19 @@ namespace WELDAZO.Terraria.Mesh
         private static byte GetDecorForRope(TileData tile, TileData bottom, TileData left, TileData top, TileData right, TileData bottomLeft, TileData bottomRight)
         {
             byte decor = tile.TileDecorId;
-            if ((short)bottom.TileId != 0 && bottom.TileId == tile.TileId)
+            if (bottom.TileId != ItemId.Air && bottom.TileId == tile.TileId)
             {
                 Helper.SetBit(ref decor, (byte)BlockStyle.Bottom, true);
             }
-            if ((short)left.TileId != 0 && left.TileId == tile.TileId)
+            if (left.TileId != ItemId.Air && left.TileId == tile.TileId)
             {
                 Helper.SetBit(ref decor, (byte)BlockStyle.Left, true);
             }
-            if ((short)top.TileId != 0 && (top.TileId == tile.TileId || !top.TileSettings(ChunkletLayer.Main).IsTransparent))
+            if (top.TileId != ItemId.Air && (top.TileId == tile.TileId || !top.TileSettings(ChunkletLayer.Main).IsTransparent))
             {
                 Helper.SetBit(ref decor, (byte)BlockStyle.Top, true);
             }
-            if ((short)right.TileId != 0 && right.TileId == tile.TileId)
+            if (right.TileId != ItemId.Air && right.TileId == tile.TileId)
             {
                 Helper.SetBit(ref decor, (byte)BlockStyle.Right, true);
             }
@@ -444,7 +444,7 @@ namespace WELDAZO.Terraria.Mesh
             return false;
         }
 
-        private static ItemId GetMaskForLiqud(LiquidType liquidType)
+        private static ItemId GetMaskForLiquid(LiquidType liquidType)
         {
             switch (liquidType)
             {
@@ -505,8 +505,8 @@ namespace WELDAZO.Terraria.Mesh
         private static bool BlockInRange(int x, int y)
         {
             return
-                x >= 0 && x < 32 &&
-                y >= 0 && y < 1184;
+                x >= 0 && x < Chunk.Width &&
+                y >= 0 && y < Chunk.Height;
         }
     }
 }
