@@ -19,15 +19,15 @@ public class SineWave : Curve
 
     public override Vector3 Evaluate(float t)
     {
-        var s = StepDerivate(1f, 1.6f, 3f, t);
+        var s = StepDerivative(1f, 1.6f, 3f, t);
         return new Vector3(_directionX * t, _directionY * s);
     }
 
-    private float StepDerivate(float scale, float offset, float accurancy, float t)
+    private float StepDerivative(float scale, float offset, float steepness, float t)
     {
-        var d = Mathf.Exp(accurancy * (t - offset));
+        var d = Mathf.Exp(steepness * (t - offset));
         // This is the logistic derivative, peaking at t = 1.6. For example, t = 0 gives 0.024 and
         // t = 1 gives 0.365.
-        return scale * accurancy * d / Mathf.Pow(d + 1f, 2f);
+        return scale * steepness * d / Mathf.Pow(d + 1f, 2f);
     }
 }

@@ -152,12 +152,12 @@ namespace WELDAZO.Terraria
             List<Item> items = new List<Item>();
             
             // Rotation change every day
-            long day_hour = ServiceLocator.Main.Instance.UnityEvents.Time / 24000;
+            long day = ServiceLocator.Main.Instance.UnityEvents.Time / 24000;
             // The seed is the day number plus the world's random seed and id, so every call on the
             // same in-game day in the same world picks the same items, and the pick changes when
             // the day changes. The sum is cast to int, so a large total wraps around rather than
             // failing.
-            var random = new System.Random((int)(day_hour + ServiceLocator.Main.Instance.World.WorldData.RandomSeed + ServiceLocator.Main.Instance.World.WorldData.WorldId));
+            var random = new System.Random((int)(day + ServiceLocator.Main.Instance.World.WorldData.RandomSeed + ServiceLocator.Main.Instance.World.WorldData.WorldId));
 
             // Each Next call consumes the generator in a fixed order, so adding, removing or
             // reordering a category changes every pick after it for a given day. An empty category

@@ -41,12 +41,11 @@ namespace WELDAZO.Terraria.Liquids
         }
         public void Notify()
         {
-            _processor.SetLiquidsFromsave(_container.World.WorldData.UpdatedLiquids);
+            _processor.SetLiquidsFromSave(_container.World.WorldData.UpdatedLiquids);
         }
         public void Notify(IChunk chunk)
         {
-            // 32 is passed as the extent checked from the chunk's world x.
-            _processor.CheckChunk(chunk.WorldPos.x, 32);
+            _processor.CheckChunk(chunk.WorldPos.x, Chunk.Width);
         }
         public void Clear()
         {

@@ -68,7 +68,7 @@ namespace WELDAZO.Terraria.Liquids
             }
         }
 
-        public void SetLiquidsFromsave(List<Vector2i> liquids)
+        public void SetLiquidsFromSave(List<Vector2i> liquids)
         {
             foreach (var pos in liquids)
             {
