@@ -86,9 +86,9 @@ namespace WELDAZO.Terraria.Liquids
                     : Mathf.Clamp(Mathf.RoundToInt((cell.Water > 0 && cell.Water < 78 ? 78 : cell.Water) * TileData.FullDepth / 10000f), 0, TileData.FullDepth);
 
                 var isDifferent = GetWaterDepth(currentTile) != waterDepth
-                                   || GetLavaDepth(currentTile) != lavaDepth
-                                   || currentTile.TileSettings(ChunkletLayer.Main).IsCollider != cell.IsGround
-                                   || (currentTile.TileId == ItemId.ObsidianOre) != cell.IsObsidian;
+                                  || GetLavaDepth(currentTile) != lavaDepth
+                                  || currentTile.TileSettings(ChunkletLayer.Main).IsCollider != cell.IsGround
+                                  || (currentTile.TileId == ItemId.ObsidianOre) != cell.IsObsidian;
 
                 var tileSettings = currentTile.TileSettings(ChunkletLayer.Main);
 
